@@ -658,7 +658,7 @@ public class Game : SceneBase {
 		// ステージのクリアスコアを指定
 		stageManList [stage].SetMassScore (clearScore [stage]);
 		stageManList [stage].Prepare ();
-		gameScore.difficulty = (float)(stageDifficulty [stage] + difficulty * 7);
+		gameScore.difficulty = stageDifficulty [stage] + difficulty * 7;
 
 		// BGM選択
 		if (clearScore [stage] > 0) {

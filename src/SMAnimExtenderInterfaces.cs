@@ -1,0 +1,26 @@
+/*
+ * The listener, pool and sound-player interfaces that SMAnimExtender calls; each holds only the
+ * members its call sites use.
+ */
+using UnityEngine;
+
+public interface ISMAnimExtenderTouchWaitEventListener {
+	void OnTouchWaitEvent(SMAnimExtender.EVENTTYPE type);
+}
+
+public interface ISMAnimExtenderColliderEventListener {
+	bool OnColliderEvent(string name);
+}
+
+public interface ISMAnimExtenderFadeoutEventListener {
+	void OnFadeoutEvent();
+}
+
+public interface ISMAnimExtenderAnimationPool {
+	GameObject GetAnimation(string name);
+}
+
+public interface ISMAnimExtenderSoundPlayer {
+	void PlaySound(string[] names);
+	void StopSound(string[] names);
+}

@@ -1,0 +1,116 @@
+// Issue 2: save and load, the fader and the sound manager, through the scripts on the stand-in.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class CoreTests : TestBase {
+	[Fact]
+	public void SavedRecordSurvivesARestart() {
+		App.soundManager = NewSoundManager();
+		App.playerRecord = new PlayerRecord();
+		App.playerRecord.bgm = 0;
+		App.playerRecord.cityCard[3] = true;
+		App.playerRecord.totalScore = 12345;
+		App.playerRecord.stage = 2;
+		App.playerRecord.gameScore = new GameScore();
+		App.playerRecord.gameScore.score = 500;
+		App.playerRecord.gameScore.bombNum = 3;
+		App.SaveGame();
+
+		Engine.Reset();
+		Application.persistentDataPath = dataPath;
+		App.soundManager = NewSoundManager();
+		App.playerRecord = null;
+		App.LoadGame();
+
+		PlayerRecord r = App.playerRecord;
+		Assert.Equal(0, r.bgm);
+		Assert.Equal(1, r.se);
+		Assert.True(r.cityCard[3]);
+		Assert.False(r.cityCard[4]);
+		Assert.Equal(12345, r.totalScore);
+		Assert.Equal(2, r.stage);
+		Assert.Equal(500, r.gameScore.score);
+		Assert.Equal(3, r.gameScore.bombNum);
+	}
+
+	[Fact]
+	public void DamagedSaveLoadsAFreshRecordAndAppliesItsSettings() {
+		App.soundManager = NewSoundManager();
+		App.playerRecord = new PlayerRecord();
+		App.playerRecord.totalScore = 999;
+		App.SaveGame();
+		char[] text = PlayerPrefs.GetString(App.SAVE_KEY_NAME).ToCharArray();
+		text[2] = text[2] == 'A' ? 'B' : 'A';
+		PlayerPrefs.SetString(App.SAVE_KEY_NAME, new string(text));
+
+		App.soundManager.MuteBGM(true);
+		App.playerRecord = null;
+		App.LoadGame();
+
+		Assert.Equal(0, App.playerRecord.totalScore);
+		Assert.Equal(1, App.playerRecord.bgm);
+		App.soundManager.PlayBGM(4);
+		Frames(1);
+		Assert.Contains("sound clip4 loop", Engine.log);
+	}
+
+	[Fact]
+	public void FaderFadesOutThenInAndHides() {
+		GameObject go = new GameObject("Fader");
+		Mesh mesh = new Mesh();
+		mesh.vertices = new Vector3[] { new Vector3(-1, -1, 0), new Vector3(1, -1, 0), new Vector3(-1, 1, 0), new Vector3(1, 1, 0) };
+		go.AddComponent<MeshFilter>().sharedMesh = mesh;
+		go.AddComponent<MeshRenderer>();
+		FadeQuad fader = go.AddComponent<FadeQuad>();
+
+		fader.ExecFadeOut(0.5f);
+		Frames(5);
+		Assert.False(fader.IsFadeOut());
+		Frames(30);
+		Assert.True(fader.IsFadeOut());
+		foreach (Color c in go.GetComponent<MeshFilter>().mesh.colors) {
+			Assert.Equal(1f, c.a);
+		}
+
+		fader.ExecFadeIn(0.5f);
+		Frames(35);
+		Assert.False(go.activeSelf);
+	}
+
+	[Fact]
+	public void SoundPlaysEachEffectOncePerFrameAndHonoursMute() {
+		SoundManager sm = NewSoundManager();
+		sm.PlaySE(3);
+		sm.PlaySE(3);
+		sm.PlaySE(3);
+		Frames(1);
+		Assert.Single(Engine.log.FindAll(l => l == "sound clip3"));
+
+		sm.MuteSE(true);
+		sm.PlaySE(3);
+		Frames(1);
+		Assert.Single(Engine.log.FindAll(l => l == "sound clip3"));
+	}
+
+	[Fact]
+	public void BackgroundMusicLoopsMutesAndFadesOut() {
+		SoundManager sm = NewSoundManager();
+		AudioSource bgm = sm.GetComponent<AudioSource>();
+		sm.PlayBGM(5);
+		Frames(120);
+		Assert.Contains("sound clip5 loop", Engine.log);
+		Assert.True(bgm.isPlaying);
+		sm.MuteBGM(true);
+		Assert.False(bgm.isPlaying);
+		sm.MuteBGM(false);
+		Assert.True(bgm.isPlaying);
+
+		sm.FadeoutBGM(0.5f);
+		Frames(10);
+		Assert.True(bgm.volume < 0.8f && bgm.volume > 0f);
+		Frames(30);
+		Assert.False(bgm.isPlaying);
+		Assert.True(bgm.volume < 0.01f);
+	}
+}

@@ -1,0 +1,67 @@
+// Shared set-up: one collection (the engine stand-in is one state), reset before each test.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[CollectionDefinition("engine", DisableParallelization = true)]
+public class EngineCollection {
+}
+
+[Collection("engine")]
+public abstract class TestBase : IDisposable {
+	static Dictionary<FieldInfo, object> initial;
+	protected string dataPath;
+
+	protected TestBase() {
+		List<FieldInfo> statics = new List<FieldInfo>();
+		foreach (Type t in typeof(App).Assembly.GetTypes()) {
+			if (!t.IsGenericTypeDefinition) {
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)) {
+					if (!f.IsLiteral && !f.IsInitOnly) {
+						statics.Add(f);
+					}
+				}
+			}
+		}
+		if (initial == null) {
+			initial = new Dictionary<FieldInfo, object>();
+			foreach (FieldInfo f in statics) {
+				initial[f] = f.GetValue(null);
+			}
+		}
+		foreach (FieldInfo f in statics) {
+			f.SetValue(null, initial[f]);
+		}
+		Engine.Reset();
+		dataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = dataPath;
+	}
+
+	public void Dispose() {
+		if (Directory.Exists(dataPath)) {
+			Directory.Delete(dataPath, true);
+		}
+	}
+
+	protected static void Frames(int n) {
+		for (int i = 0; i < n; i++) {
+			Engine.Frame();
+		}
+	}
+
+	protected static SoundManager NewSoundManager() {
+		GameObject go = new GameObject("SoundManager");
+		SoundManager sm = go.AddComponent<SoundManager>();
+		sm.audioClipList = new List<AudioClip>();
+		for (int i = 0; i < 25; i++) {
+			AudioClip clip = new AudioClip();
+			clip.name = "clip" + i;
+			clip.length = 1f;
+			sm.audioClipList.Add(clip);
+		}
+		return sm;
+	}
+}
