@@ -14,13 +14,19 @@ public static class Program {
 
 	public static int Main(string[] args) {
 		Console.OutputEncoding = Encoding.UTF8;
-		Run(args.Length > 0 ? args[0] : "splash", Console.In, Console.Out);
+		try {
+			Run(args.Length > 0 ? args[0] : "splash", Console.In, Console.Out);
+		} catch (ArgumentException e) {
+			Console.Error.WriteLine(e.Message);
+			return 1;
+		}
 		return 0;
 	}
 
 	// Runs the program on a script of commands, writing its event lines to output; stops at the end of input or on Application.Quit.
 	public static void Run(string firstScene, TextReader input, TextWriter output) {
 		Program.output = output;
+		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		down = false;
 		Engine.Reset();
 		Screen.width = 720;
@@ -36,13 +42,17 @@ public static class Program {
 		Directory.CreateDirectory(path);
 		Application.persistentDataPath = path;
 		Scenes.Register();
-		Action<int, string> log = (frame, message) => output.WriteLine(frame + " " + message);
+		Action<int, string> log = (frame, message) => output.WriteLine(frame + " " + message.Replace("\n", "\\n"));
 		Engine.OnLog += log;
 		try {
 			Engine.LoadScene(firstScene);
 			string line;
 			while (!Engine.quit && (line = input.ReadLine()) != null) {
-				Command(line.Trim());
+				try {
+					Command(line.Trim());
+				} catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException) {
+					output.WriteLine(Time.frameCount + " error bad command: " + line);
+				}
 			}
 		} finally {
 			Engine.OnLog -= log;
@@ -99,7 +109,9 @@ public static class Program {
 			Frames(1);
 			break;
 		case "dialog":
-			AndroidDevice.AnswerDialog(w[1] == "yes");
+			if (!AndroidDevice.AnswerDialog(w[1] == "yes")) {
+				output.WriteLine(Time.frameCount + " error no dialog is open");
+			}
 			break;
 		case "dump":
 			Dump();
@@ -118,7 +130,7 @@ public static class Program {
 	static void Touch(Vector2 p) {
 		if (down) {
 			delta = p - finger;
-			phase = delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved;
+			phase = delta.x == 0f && delta.y == 0f ? TouchPhase.Stationary : TouchPhase.Moved;
 		} else {
 			delta = Vector2.zero;
 			phase = TouchPhase.Began;
@@ -149,15 +161,9 @@ public static class Program {
 	// Prints each active object of the live scene under its parent with its local position and what it shows.
 	static void Dump() {
 		output.WriteLine(Time.frameCount + " dump");
-		foreach (GameObject go in Roots()) {
+		foreach (GameObject go in Engine.Roots()) {
 			Dump(go.transform, 1);
 		}
-	}
-
-	// The live root objects. The stand-in has no public list of objects yet, so this reads its internal one.
-	static List<GameObject> Roots() {
-		List<GameObject> all = (List<GameObject>)typeof(Engine).GetField("objects", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
-		return all.FindAll(go => go.transform.parent == null && go.activeInHierarchy);
 	}
 
 	static void Dump(Transform t, int depth) {
@@ -166,50 +172,62 @@ public static class Program {
 		}
 		Vector3 p = t.localPosition;
 		StringBuilder s = new StringBuilder();
-		s.Append(' ', depth * 2).Append(t.gameObject.name).Append(" (").Append(p.x).Append(", ").Append(p.y).Append(')');
-		foreach (Component c in t.gameObject.GetComponents<Component>()) {
-			string shows = Shows(c);
-			if (shows != null) {
-				s.Append(' ').Append(shows);
-			}
-		}
+		s.Append(' ', depth * 2).Append(t.gameObject.name).Append(" (").Append(Round(p.x)).Append(", ").Append(Round(p.y)).Append(')');
+		Shows(t.gameObject, s);
 		output.WriteLine(s);
 		for (int i = 0; i < t.childCount; i++) {
 			Dump(t.GetChild(i), depth + 1);
 		}
 	}
 
-	// What a component shows the player, or null.
-	static string Shows(Component c) {
-		switch (c) {
-		case SMAnimationButton b:
-			return "button " + b.state.ToString().ToLower() + " id " + b.id;
-		case SmoothMoves.BoneAnimation a:
-			SMAnimExtender x = a.GetComponent<SMAnimExtender>();
-			if (x != null && x.playingAnim < a.GetClipCount()) {
-				return "anim " + a[x.playingAnim].name;
-			}
-			foreach (SmoothMoves.AnimationStateSM clip in a) {
+	static float Round(float v) {
+		return (float)Math.Round(v, 2) + 0f;
+	}
+
+	// Appends what the object's components show the player.
+	static void Shows(GameObject go, StringBuilder s) {
+		SMAnimationButton button = go.GetComponent<SMAnimationButton>();
+		if (button != null) {
+			s.Append(" button ").Append(button.state.ToString().ToLower()).Append(" id ").Append(button.id);
+		}
+		SmoothMoves.BoneAnimation anim = go.GetComponent<SmoothMoves.BoneAnimation>();
+		SMAnimExtender extender = go.GetComponent<SMAnimExtender>();
+		if (anim != null && extender != null && extender.playingAnim < anim.GetClipCount()) {
+			s.Append(" anim ").Append(anim[extender.playingAnim].name);
+		} else if (anim != null) {
+			foreach (SmoothMoves.AnimationStateSM clip in anim) {
 				if (clip.enabled) {
-					return "anim " + clip.name;
+					s.Append(" anim ").Append(clip.name);
 				}
 			}
-			return null;
-		case SMSpriteNumber n:
-			return "number " + n.number;
-		case TextMesh m:
-			return "text \"" + m.text.Replace("\n", "\\n") + "\"";
-		case UnityEngine.UI.Text x:
-			return "text \"" + x.text.Replace("\n", "\\n") + "\"";
-		case ScrollPlane s:
-			return "page " + s.GetVPage();
-		case AudioSource a:
-			return a.isPlaying && a.clip != null ? "playing " + a.clip.name : null;
-		case Game g:
-			return g.gameScore == null ? null : "score " + g.gameScore.score + " bombs " + g.gameScore.bombNum;
-		case Enemy e:
-			return "score " + e.score + " life " + e.life;
 		}
-		return null;
+		SMSpriteNumber number = go.GetComponent<SMSpriteNumber>();
+		if (number != null) {
+			s.Append(" number ").Append(number.number);
+		}
+		TextMesh mesh = go.GetComponent<TextMesh>();
+		if (mesh != null) {
+			s.Append(" text \"").Append(mesh.text.Replace("\n", "\\n")).Append('"');
+		}
+		UnityEngine.UI.Text text = go.GetComponent<UnityEngine.UI.Text>();
+		if (text != null) {
+			s.Append(" text \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+		}
+		ScrollPlane plane = go.GetComponent<ScrollPlane>();
+		if (plane != null) {
+			s.Append(" page ").Append(plane.GetVPage());
+		}
+		AudioSource audio = go.GetComponent<AudioSource>();
+		if (audio != null && audio.isPlaying) {
+			s.Append(" playing ").Append(audio.clip.name);
+		}
+		Game game = go.GetComponent<Game>();
+		if (game != null && game.gameScore != null) {
+			s.Append(" score ").Append(game.gameScore.score).Append(" bombs ").Append(game.gameScore.bombNum);
+		}
+		Enemy enemy = go.GetComponent<Enemy>();
+		if (enemy != null) {
+			s.Append(" score ").Append(enemy.score).Append(" life ").Append(enemy.life);
+		}
 	}
 }

@@ -36,6 +36,7 @@ public static class Scenes {
 		Engine.RegisterScene("config", Config);
 		Engine.RegisterScene("collection", Collection);
 		Engine.RegisterScene("setting", Setting);
+		GameScene.Register();
 	}
 
 	// A black full-screen quad whose vertex colours FadeQuad sets.
@@ -125,7 +126,7 @@ public static class Scenes {
 		GameObject go = B.Obj(name, parent);
 		ScrollPlane slide = ScrollPane("slide", go, pages);
 		for (int i = 0; i < pages; i++) {
-			B.Label("text", B.Obj("page" + (i + 1), slide.gameObject, 720f * i, 0f), name + " " + (i + 1));
+			B.Label("text", B.Obj("page" + (i + 1), slide.gameObject, 720f * i, 0f), 0f, 0f, name + " " + (i + 1));
 		}
 		SlidePage page = go.AddComponent<SlidePage>();
 		B.Set(page, "slide", slide);

@@ -58,6 +58,11 @@ namespace UnityEngine {
 			}
 		}
 
+		// The active root objects of the live scene, in creation order.
+		public static List<GameObject> Roots() {
+			return objects.FindAll(go => go.transform.parent == null && go.activeInHierarchy);
+		}
+
 		public static void RegisterScene(string name, Action build) {
 			scenes[name] = build;
 		}

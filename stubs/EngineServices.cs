@@ -754,7 +754,19 @@ namespace UnityEngine {
 		public virtual Bounds bounds {
 			get {
 				MeshFilter f = GetComponent<MeshFilter>();
+				TextMesh text = GetComponent<TextMesh>();
 				Vector3 p = transform.position;
+				if (text != null) {
+					// One unit of characterSize a column and a line, from the text's upper left corner.
+					string[] lines = text.text.Split('\n');
+					int columns = 0;
+					foreach (string l in lines) {
+						columns = Math.Max(columns, l.Length);
+					}
+					Vector3 s0 = transform.lossyScale;
+					Vector3 size = new Vector3(columns * text.characterSize * Math.Abs(s0.x), lines.Length * text.characterSize * Math.Abs(s0.y), 0f);
+					return new Bounds(p + new Vector3(size.x / 2f, -size.y / 2f, 0f), size);
+				}
 				if (f == null || f.sharedMesh == null) {
 					return new Bounds(p, Vector3.zero);
 				}
@@ -771,7 +783,6 @@ namespace UnityEngine {
 	public class TextMesh : Component {
 		public string text = "";
 		public float characterSize = 1f;
-		public int fontSize = 10;
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }

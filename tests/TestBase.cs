@@ -16,6 +16,15 @@ public abstract class TestBase : IDisposable {
 	protected string dataPath;
 
 	protected TestBase() {
+		ResetStatics();
+		Engine.Reset();
+		dataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
+		Application.persistentDataPath = dataPath;
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+	}
+
+	// Puts every static field of the scripts back to its first value, as a new start of the program would.
+	protected static void ResetStatics() {
 		List<FieldInfo> statics = new List<FieldInfo>();
 		foreach (Type t in typeof(App).Assembly.GetTypes()) {
 			if (!t.IsGenericTypeDefinition) {
@@ -35,9 +44,13 @@ public abstract class TestBase : IDisposable {
 		foreach (FieldInfo f in statics) {
 			f.SetValue(null, initial[f]);
 		}
-		Engine.Reset();
-		dataPath = Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
-		Application.persistentDataPath = dataPath;
+	}
+
+	// Runs the program as a user does: the script on its standard input; returns what it printed.
+	protected static string Play(string script, string scene = "splash") {
+		StringWriter output = new StringWriter();
+		Program.Run(scene, new StringReader(script), output);
+		return output.ToString();
 	}
 
 	public void Dispose() {
