@@ -53,10 +53,10 @@ public static class GameScene {
 			return b.gameObject;
 		}).GetComponent<Bomb>();
 
+		// The move area around the ship (normal clips: 0 playing, 1 missed, 2 paused), just in front of it.
 		B.Asset("Prefabs/touch", () => {
-			GameObject go = new GameObject("touch");
-			Button(go, "play", "miss", "pause", "active", "select").transform.localPosition = new Vector3(0f, 0f, -1f);
-			go.GetComponent<BoxCollider2D>().size = new Vector2(160f, 160f);
+			GameObject go = B.Button("touch", null, 0f, 0f, 160f, 160f, "play", "miss", "pause", "active", "select").gameObject;
+			go.transform.localPosition = new Vector3(0f, 0f, -1f);
 			return go;
 		});
 		Caption("START", "start");
@@ -76,7 +76,7 @@ public static class GameScene {
 			string name = "Stage" + i.ToString("00");
 			B.Asset("Prefabs/" + name, () => {
 				GameObject go = new GameObject(name, typeof(RectTransform));
-				go.AddComponent<Text>().text = "STAGE " + name.Substring(5);
+				go.AddComponent<Text>().text = name.ToUpper().Insert(5, " ");
 				return go;
 			});
 		}
@@ -104,17 +104,6 @@ public static class GameScene {
 	static SMAnimationButton Button(GameObject parent, string name, float x, float y, float w, float h, params string[] clips) {
 		SMAnimationButton button = B.Button(name, parent, x, y, w, h, clips);
 		button.transform.localPosition = new Vector3(x, y, -5f);
-		return button;
-	}
-
-	// The move-area button on go itself: touching it resumes play.
-	static SMAnimationButton Button(GameObject go, params string[] clips) {
-		go.AddComponent<BoxCollider2D>();
-		B.Anim(go, clips);
-		go.AddComponent<SMAnimExtender>();
-		SMAnimationButton button = go.AddComponent<SMAnimationButton>();
-		button.active = 3;
-		button.select = 4;
 		return button;
 	}
 

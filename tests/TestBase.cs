@@ -42,7 +42,14 @@ public abstract class TestBase : IDisposable {
 			}
 		}
 		foreach (FieldInfo f in statics) {
-			f.SetValue(null, initial[f]);
+			object v = initial[f];
+			// A collection starts again empty, an array as it was at first.
+			if (v is Array) {
+				v = ((Array)v).Clone();
+			} else if (v is System.Collections.ICollection) {
+				v = Activator.CreateInstance(v.GetType());
+			}
+			f.SetValue(null, v);
 		}
 	}
 
