@@ -257,26 +257,12 @@ public static class GameScene {
 
 	// ---- Stages (issue 5's first waves; the full cast may replace this section) ----
 
-	// The stage managers, each at the top of the play area: the first stage drops every item kind, the second fires at the ship.
+	// The full cast (Cast.cs): the seventeen stages, the extend enemies, and the ground with the ship's scope.
 	static List<StageManager> Stages(GameObject game) {
-		List<SpawnManager> first = new List<SpawnManager>();
-		Constants.Item[] drops = { Constants.Item.SHOOTPOWER, Constants.Item.RAPIDFIRE, Constants.Item.BOMB, Constants.Item.MULTIPLE, Constants.Item.SPEEDUP, Constants.Item.CARD };
-		for (int i = 0; i < drops.Length; i++) {
-			first.Add(Spawner(Foe(i < 3 ? "enemyFarmer" : "enemyFarmer2", items[(int)drops[i]], null), 0.5f + 0.6f * i, 0f, 1, Vector3.zero));
-		}
-		SpawnSeed shooter = Foe("enemyWorker", items[(int)Constants.Item.BOMB], Spawner(EnemyShot(), 0.8f, 1.2f, -1, Vector3.zero));
-		List<SpawnManager> second = new List<SpawnManager> { Spawner(shooter, 0.5f, 1f, 3, new Vector3(-200f, 0f, 0f), new Vector3(200f, 0f, 0f), Vector3.zero) };
-		List<SpawnManager> third = new List<SpawnManager> {
-			Spawner(Foe("enemyFarmer", items[(int)Constants.Item.SHOOTPOWER], null), 0.5f, 0.5f, 4, new Vector3(-120f, 0f, 0f), new Vector3(120f, 0f, 0f)),
-			Spawner(shooter, 1f, 1f, 1, Vector3.zero),
-		};
-		List<StageManager> stages = new List<StageManager>();
-		foreach (List<SpawnManager> spawns in new[] { first, second, third }) {
-			StageManager stage = B.Obj("stage" + (stages.Count + 1), game, 0f, 700f).AddComponent<StageManager>();
-			B.Set(stage, "spawnList", spawns);
-			stages.Add(stage);
-		}
-		return stages;
+		Game g = game.GetComponent<Game>();
+		Cast.Extend(g);
+		Cast.Ground(game, g.GetPlayer());
+		return Cast.Stages(game);
 	}
 
 	static SpawnManager Spawner(SpawnSeed seed, float delay, float interval, int count, params Vector3[] offsets) {
