@@ -487,27 +487,37 @@ namespace UnityEngine {
 			get { return false; }
 		}
 
+		// The world centre and half extents (the radius in x for a circle), measured once a frame.
+		internal Vector2 at, half;
+		static int made;
+		// Orders a pair the same way every frame.
+		internal int serial = ++made;
+
+		internal void Measure() {
+			at = WorldCenter;
+			half = Half;
+		}
+
 		public bool OverlapPoint(Vector2 p) {
-			Vector2 c = WorldCenter, h = Half;
+			Measure();
 			if (Circle) {
-				return (p - c).magnitude <= h.x;
+				return (p - at).magnitude <= half.x;
 			}
-			return Math.Abs(p.x - c.x) <= h.x && Math.Abs(p.y - c.y) <= h.y;
+			return Math.Abs(p.x - at.x) <= half.x && Math.Abs(p.y - at.y) <= half.y;
 		}
 
 		internal bool Overlaps(Collider2D o) {
-			Vector2 a = WorldCenter, b = o.WorldCenter, ha = Half, hb = o.Half;
 			if (Circle && o.Circle) {
-				return (a - b).magnitude <= ha.x + hb.x;
+				return (at - o.at).magnitude <= half.x + o.half.x;
 			}
 			if (!Circle && !o.Circle) {
-				return Math.Abs(a.x - b.x) <= ha.x + hb.x && Math.Abs(a.y - b.y) <= ha.y + hb.y;
+				return Math.Abs(at.x - o.at.x) <= half.x + o.half.x && Math.Abs(at.y - o.at.y) <= half.y + o.half.y;
 			}
 			Collider2D box = Circle ? o : this;
 			Collider2D circle = Circle ? this : o;
-			Vector2 bc = box.WorldCenter, bh = box.Half, cc = circle.WorldCenter;
-			Vector2 near = new Vector2(Math.Clamp(cc.x, bc.x - bh.x, bc.x + bh.x), Math.Clamp(cc.y, bc.y - bh.y, bc.y + bh.y));
-			return (cc - near).magnitude <= circle.Half.x;
+			Vector2 cc = circle.at;
+			Vector2 near = new Vector2(Math.Clamp(cc.x, box.at.x - box.half.x, box.at.x + box.half.x), Math.Clamp(cc.y, box.at.y - box.half.y, box.at.y + box.half.y));
+			return (cc - near).magnitude <= circle.half.x;
 		}
 	}
 
@@ -570,11 +580,17 @@ namespace UnityEngine {
 
 		internal static void Triggers() {
 			List<Collider2D> live = Live();
+			foreach (Collider2D c in live) {
+				c.Measure();
+			}
+			// Sorted by left edge, so each collider is paired only with those that start before its right edge.
+			live.Sort((a, b) => (a.at.x - a.half.x).CompareTo(b.at.x - b.half.x));
 			HashSet<KeyValuePair<Collider2D, Collider2D>> now = new HashSet<KeyValuePair<Collider2D, Collider2D>>();
 			for (int i = 0; i < live.Count; i++) {
-				for (int j = i + 1; j < live.Count; j++) {
+				for (int j = i + 1; j < live.Count && live[j].at.x - live[j].half.x <= live[i].at.x + live[i].half.x; j++) {
 					if (live[i].gameObject != live[j].gameObject && live[i].Overlaps(live[j])) {
-						now.Add(new KeyValuePair<Collider2D, Collider2D>(live[i], live[j]));
+						bool first = live[i].serial < live[j].serial;
+						now.Add(new KeyValuePair<Collider2D, Collider2D>(first ? live[i] : live[j], first ? live[j] : live[i]));
 					}
 				}
 			}
