@@ -218,7 +218,10 @@ public static class GameScene {
 		B.Set(game, "cheer", cheer);
 		cheer.SetActive(false);
 
-		B.Set(game, "stageManList", Stages(root));
+		// The full cast (Cast.cs): the seventeen stages, the extend enemies, and the ground with the ship's scope.
+		Cast.Extend(game);
+		Cast.Ground(root, game.GetPlayer());
+		B.Set(game, "stageManList", Cast.Stages(root));
 	}
 
 	// The control panel: score at the top, the bomb button and its count at the bottom, and two tutorial hints.
@@ -253,59 +256,5 @@ public static class GameScene {
 		B.Set(game, "gameResult", result);
 		B.Set(game, "continueButtonList", new[] { Button(go, "continue", -160f, -420f, 260f, 100f), Button(go, "quit", 160f, -420f, 260f, 100f) });
 		go.SetActive(false);
-	}
-
-	// ---- Stages (issue 5's first waves; the full cast may replace this section) ----
-
-	// The full cast (Cast.cs): the seventeen stages, the extend enemies, and the ground with the ship's scope.
-	static List<StageManager> Stages(GameObject game) {
-		Game g = game.GetComponent<Game>();
-		Cast.Extend(g);
-		Cast.Ground(game, g.GetPlayer());
-		return Cast.Stages(game);
-	}
-
-	static SpawnManager Spawner(SpawnSeed seed, float delay, float interval, int count, params Vector3[] offsets) {
-		SpawnManager spawn = new SpawnManager { spawnDelay = delay, spawnInterval = interval, popupCount = count };
-		B.Set(spawn, "seed", seed);
-		B.Set(spawn, "offsetList", new List<Vector3>(offsets));
-		return spawn;
-	}
-
-	// An enemy seed: a farmer that walks down (and comes back from the top if missed), dies at one shot, drops item and fires with shots if given.
-	static SpawnSeed Foe(string name, Item item, SpawnManager shots) {
-		return B.Asset(null, () => {
-			GameObject go = new GameObject(name);
-			go.layer = 8;
-			go.AddComponent<BoxCollider2D>().size = new Vector2(100f, 100f);
-			GameObject look = B.Obj("look", go);
-			BoneAnimation anim = B.Anim(look, "normal", "damaged", "dead");
-			Clip(anim, 0, 30, WrapMode.Loop);
-			anim.mBoneSource = new[] { new AnimationBone { boneName = "body", materialIndex = 0 } };
-			anim.mMaterialSource = new[] { new Material(Shader.Find("Sprite")) { name = name } };
-			B.Picture(look, 100f, 100f);
-			EnemyMassFarmer enemy = go.AddComponent<EnemyMassFarmer>();
-			B.Set(enemy, "anim", look);
-			B.Set(enemy, "damageAnimation", anim);
-			B.Set(enemy, "popupItem", item);
-			if (shots != null) {
-				B.Set(enemy, "spawnList", new[] { shots });
-			}
-			return go;
-		}).GetComponent<SpawnSeed>();
-	}
-
-	// An enemy shot (layer BulletE) aimed at the ship.
-	static SpawnSeed EnemyShot() {
-		return B.Asset(null, () => {
-			GameObject go = new GameObject("enemyShot");
-			go.layer = 10;
-			go.AddComponent<CircleCollider2D>().radius = 12f;
-			B.Picture(go, 24f, 24f);
-			EnemyShoot shot = go.AddComponent<EnemyShoot>();
-			B.Set(shot, "velocity", 300f);
-			shot.power = 1f;
-			return go;
-		}).GetComponent<SpawnSeed>();
 	}
 }
