@@ -144,7 +144,7 @@ public static class Cast {
 
 		GroundScope scope = B.Obj("scope", ship.gameObject, 0f, 240f).AddComponent<GroundScope>();
 		GameObject sight = B.Obj("sight", scope.gameObject);
-		Loop(B.Anim(sight, "sight", "lock"));
+		B.Clip(B.Anim(sight, "sight", "lock"), 0, 30, WrapMode.Loop);
 		sight.AddComponent<SMAnimExtender>();
 		B.Picture(sight, 80f, 80f);
 		B.Set(scope, "anim", sight);
@@ -291,7 +291,8 @@ public static class Cast {
 	// and EnemyPart swap for DamagedColor while hit and DeadColor when beaten.
 	static BoneAnimation Look(GameObject go, string child, string name, float size, params string[] clips) {
 		GameObject look = B.Obj(child, go);
-		BoneAnimation anim = Loop(B.Anim(look, clips));
+		BoneAnimation anim = B.Anim(look, clips);
+		B.Clip(anim, 0, 30, WrapMode.Loop);
 		GameObject body = B.Obj("body", look);
 		B.Picture(body, size, size);
 		anim.mBoneSource = new[] { new AnimationBone { boneName = "body", boneTransform = body.transform } };
@@ -381,7 +382,9 @@ public static class Cast {
 				t.AddComponent<BoxCollider2D>().size = new Vector2(w * CELL_W - 40f, h * CELL_H - 40f);
 				GroundTarget target = t.AddComponent<GroundTarget>();
 				GameObject anim = B.Obj("anim", t);
-				Loop(B.Anim(anim, "normal", "lock", "hit", "reborn"))[3].wrapMode = WrapMode.Loop;
+				BoneAnimation clips = B.Anim(anim, "normal", "lock", "hit", "reborn");
+				B.Clip(clips, 0, 30, WrapMode.Loop);
+				clips[3].wrapMode = WrapMode.Loop;
 				B.Set(target, "anim", anim);
 				B.Set(target, "popupItem", drop);
 				B.Set(target, "popupRate", rate);
@@ -389,13 +392,6 @@ public static class Cast {
 			return go;
 		});
 		return new GroundParts { rate = share, seed = seed, size = new[] { w, h } };
-	}
-
-	// The animation with its first clip looping, a second long.
-	static BoneAnimation Loop(BoneAnimation anim) {
-		anim[0].wrapMode = WrapMode.Loop;
-		anim[0].totalFrames = 30;
-		return anim;
 	}
 }
 

@@ -49,7 +49,7 @@ public static class GameScene {
 			B.Set(b, "hit", hit);
 			b.power = 1f;
 			b.group = 1;
-			Clip(B.Anim(b.gameObject, "bomb"), 0, 60, WrapMode.Once);
+			B.Clip(B.Anim(b.gameObject, "bomb"), 0, 60, WrapMode.Once);
 			return b.gameObject;
 		}).GetComponent<Bomb>();
 
@@ -88,16 +88,10 @@ public static class GameScene {
 		B.Asset("Prefabs/" + name, () => {
 			GameObject go = new GameObject(name);
 			go.transform.localPosition = new Vector3(0f, 100f, -3f);
-			Clip(B.Anim(go, clip), 0, 60, WrapMode.Once);
+			B.Clip(B.Anim(go, clip), 0, 60, WrapMode.Once);
 			go.AddComponent<SMAnimExtender>();
 			return go;
 		});
-	}
-
-	static AnimationStateSM Clip(BoneAnimation anim, int i, int frames, WrapMode mode) {
-		anim[i].totalFrames = frames;
-		anim[i].wrapMode = mode;
-		return anim[i];
 	}
 
 	// A button in front of the play (z -5), so that touches find it before ships, shots and enemies.
@@ -139,7 +133,7 @@ public static class GameScene {
 			string clip = "level" + i;
 			looks[i] = B.Asset(null, () => {
 				GameObject go = new GameObject("shot" + clip.Substring(5));
-				Clip(B.Anim(go, clip), 0, 6, WrapMode.Loop);
+				B.Clip(B.Anim(go, clip), 0, 6, WrapMode.Loop);
 				return go;
 			}).GetComponent<BoneAnimation>();
 		}

@@ -806,10 +806,7 @@ namespace UnityEngine {
 		}
 
 		static GameObject Copy(GameObject go, Dictionary<object, object> map) {
-			int building = Engine.building;
-			Engine.building = 1;
 			GameObject c = new GameObject(go.name, go.transform is RectTransform ? new Type[] { typeof(RectTransform) } : new Type[0]);
-			Engine.building = building;
 			map[go] = c;
 			map[go.transform] = c.transform;
 			c.active = go.active;
