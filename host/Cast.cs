@@ -187,6 +187,8 @@ public static class Cast {
 			B.Set(s, "anim", look);
 			s.gameObject.AddComponent<Cue>().time = 1f;
 		}), 1, 0f, 0f);
+		// One beam at every difficulty.
+		B.Set(beam, "difficultyNumRate", 0f);
 	}
 
 	// The game scene's item prefab of that sort.
@@ -301,7 +303,8 @@ public static class Cast {
 		return anim;
 	}
 
-	// The boss's part on bone of attach: hittable at once but beaten only once its cue has woken it, when its blast shows.
+	// The boss's part on bone of attach: hittable at once but beaten only once its cue has woken it, when its blast shows,
+	// 2 s in, before the boss itself can be hit.
 	static void Part(GameObject boss, BoneAnimation attach, string bone) {
 		GameObject go = B.Obj("enemyPart", boss);
 		go.layer = ENEMY;
@@ -318,7 +321,7 @@ public static class Cast {
 		B.Set(part, "autoSleep", false);
 		part.life = 3f;
 		part.score = 500;
-		go.AddComponent<Cue>().time = 3f;
+		go.AddComponent<Cue>().time = 2f;
 	}
 
 	// An enemy shot seed of class T on layer BulletE: a round w wide, or a w x h box; power 1.

@@ -9,7 +9,6 @@ public static class Program {
 	static TextWriter output;
 	static bool down;
 	static Vector2 finger;
-	static Vector2 delta;
 	static TouchPhase phase;
 
 	public static int Main(string[] args) {
@@ -29,8 +28,6 @@ public static class Program {
 		System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
 		down = false;
 		Engine.Reset();
-		Screen.width = 720;
-		Screen.height = 1280;
 		Engine.RegisterLayer(8, "Enemy");
 		Engine.RegisterLayer(9, "BulletP");
 		Engine.RegisterLayer(10, "BulletE");
@@ -39,7 +36,6 @@ public static class Program {
 		if (string.IsNullOrEmpty(path)) {
 			path = Path.Combine(Directory.GetCurrentDirectory(), "save");
 		}
-		Directory.CreateDirectory(path);
 		Application.persistentDataPath = path;
 		Scenes.Register();
 		Action<int, string> log = (frame, message) => output.WriteLine(frame + " " + message.Replace("\n", "\\n"));
@@ -81,9 +77,17 @@ public static class Program {
 		case "release":
 			if (down) {
 				phase = TouchPhase.Ended;
-				delta = Vector2.zero;
 			}
 			Frames(2);
+			break;
+		case "mouse":
+			input.mousePosition = Point(w);
+			input.mouse[0] = true;
+			Frames(1);
+			break;
+		case "mouseup":
+			input.mouse[0] = false;
+			Frames(1);
 			break;
 		case "click":
 		case "rclick":
@@ -129,10 +133,8 @@ public static class Program {
 	// Puts the finger down at p, or moves it there, for one frame.
 	static void Touch(Vector2 p) {
 		if (down) {
-			delta = p - finger;
-			phase = delta.x == 0f && delta.y == 0f ? TouchPhase.Stationary : TouchPhase.Moved;
+			phase = p.x == finger.x && p.y == finger.y ? TouchPhase.Stationary : TouchPhase.Moved;
 		} else {
-			delta = Vector2.zero;
 			phase = TouchPhase.Began;
 			down = true;
 		}
@@ -146,14 +148,13 @@ public static class Program {
 		for (int i = 0; i < n && !Engine.quit; i++) {
 			touches.Clear();
 			if (down) {
-				touches.Add(new Touch { fingerId = 0, position = finger, phase = phase, deltaPosition = delta });
+				touches.Add(new Touch { fingerId = 0, position = finger, phase = phase });
 			}
 			Engine.Frame();
 			if (phase == TouchPhase.Ended) {
 				down = false;
 			}
 			phase = TouchPhase.Stationary;
-			delta = Vector2.zero;
 		}
 		touches.Clear();
 	}

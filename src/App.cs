@@ -113,9 +113,9 @@ public class App {
 		bannerHeight = admob.GetBannerHeight();
 		bannerRate = (float)bannerHeight/(float)Screen.height;
 		// Moves the frame down in proportion to the banner's share of the screen height. For
-		// example, a 100 px banner on a 1000 px screen gives bannerRate 0.1 and y ≈ -1.28. The
+		// example, a 100 px banner on a 1280 px screen gives bannerRate 0.078125 and y = -100. The
 		// value is set, not added, so repeated calls do not stack.
-		pos.y = -12.799999f*bannerRate;
+		pos.y = -1280f*bannerRate;
 		frame.transform.localPosition = pos;
 	}
 

@@ -106,8 +106,8 @@ public class VariableWindow : MonoBehaviour
 			Texture tex = material.mainTexture;
 			u1 = (float)left / tex.width;
 			u2 = ((float)(tex.width-right)) / tex.width;
-			v0 = (float)top / tex.height;
-			v2 = ((float)(tex.height-bottom)) / tex.height;
+			v0 = (float)bottom / tex.height;
+			v2 = ((float)(tex.height-top)) / tex.height;
 		}
 		
 		for( int i=0; i<normals.Length; ++i )

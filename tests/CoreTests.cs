@@ -113,4 +113,18 @@ public class CoreTests : TestBase {
 		Assert.False(bgm.isPlaying);
 		Assert.True(bgm.volume < 0.01f);
 	}
+
+	// Issue 9: a window of 20 px top and 10 px bottom borders on a 100 px texture: rows 0-1 take the top rows (v 1 to 0.8), rows 2-3 the bottom ones (v 0.1 to 0).
+	[Fact]
+	public void WindowMapsEachBorderToItsOwnRowsOfTheTexture() {
+		VariableWindow window = new GameObject("window").AddComponent<VariableWindow>();
+		Material material = new Material((Shader)null);
+		material.mainTexture = new Texture2D(100, 100);
+		B.Set(window, "material", material);
+		B.Set(window, "top", 20);
+		B.Set(window, "bottom", 10);
+		window.Initialize();
+		Vector2[] uv = window.GetComponent<MeshFilter>().sharedMesh.uv;
+		Assert.Equal(new[] { 1f, 0.8f, 0.1f, 0f }, new[] { uv[0].y, uv[4].y, uv[8].y, uv[12].y });
+	}
 }

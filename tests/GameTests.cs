@@ -64,6 +64,10 @@ public class GameTests : TestBase {
 		Assert.True(ShipOf.transform.position.x < 300f);
 		Assert.True(App.pause);
 
+		Save(0);
+		Play("frames 70\nmouse 360 400\nkey up\nmouse 460 400\nmouseup\n", "game");
+		Assert.Equal(100f, ShipOf.transform.position.x, 1);
+
 		Save(0, 0, 5, 1);
 		Play(Hold + "touch 460 400\nframes 90\nrelease\n", "game");
 		Assert.True(ShipOf.transform.position.x > 110f);

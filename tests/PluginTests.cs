@@ -309,7 +309,7 @@ public class AppAdPluginTests : TestBase {
 		App.BannerDisp();
 		Assert.Contains("ad banner " + Constants.ADMOB_BANNER_ID + " Top", Engine.log);
 		Assert.Equal(100, App.bannerHeight);
-		Assert.Equal(-12.799999f * 100f / 1280f, App.frame.transform.localPosition.y, 4);
+		Assert.Equal(-100f, App.frame.transform.localPosition.y, 4);
 	}
 
 	[Fact]
