@@ -115,7 +115,6 @@ public static class Cast {
 	// The extend enemies, as Game.OnEnemySpawn reads them: one dropping a multiple every 10th enemy, one dropping a card every 25th (20th on odd stages) from the 12th.
 	public static void Extend(Game game) {
 		Prepare();
-		B.Set(game, "extendStart", 0);
 		B.Set(game, "extendInterval", 10);
 		B.Set(game, "extendEnemy", Mass<EnemyMassVentuer>("extendEnemy", 0f, -200f, Drop(Constants.Item.MULTIPLE)));
 		B.Set(game, "extend2Start", 12);

@@ -45,9 +45,8 @@ public static class Scenes {
 		Mesh mesh = new Mesh();
 		mesh.vertices = new[] { new Vector3(-360f, -640f, 0f), new Vector3(360f, -640f, 0f), new Vector3(-360f, 640f, 0f), new Vector3(360f, 640f, 0f) };
 		mesh.colors = new[] { Color.black, Color.black, Color.black, Color.black };
-		mesh.triangles = new[] { 0, 2, 1, 2, 3, 1 };
 		go.AddComponent<MeshFilter>().sharedMesh = mesh;
-		go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Unlit/Transparent"));
+		go.AddComponent<MeshRenderer>();
 		go.AddComponent<FadeQuad>();
 		return go;
 	}

@@ -96,10 +96,6 @@ namespace UnityEngine {
 			Engine.resets.Add(Reset);
 		}
 
-		public static bool dialogPending {
-			get { return dialog != null; }
-		}
-
 		/// <summary>Answers the pending dialog: its yes or no method, if it has one, is sent to the
 		/// named object as the Java side's UnitySendMessage would, with the dialog type as the
 		/// message. False when no dialog is pending.</summary>

@@ -190,34 +190,16 @@ namespace UnityEngine {
 			if (obj.destroyed) {
 				return;
 			}
-			GameObject go = obj as GameObject;
-			if (go != null) {
-				if (go.activeInHierarchy) {
-					go.Deactivate();
-				}
-				go.Kill();
-				if (go.transform.parent != null) {
-					go.transform.parent.children.Remove(go.transform);
-					go.transform.parentT = null;
-				}
-				return;
+			// The scripts destroy only game objects.
+			GameObject go = (GameObject)obj;
+			if (go.activeInHierarchy) {
+				go.Deactivate();
 			}
-			Component c = obj as Component;
-			if (c != null) {
-				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb != null) {
-					if (mb.isActiveAndEnabled) {
-						mb.Message("OnDisable");
-					}
-					if (mb.awake) {
-						mb.Message("OnDestroy");
-					}
-					mb.StopAllCoroutines();
-					behaviours.Remove(mb);
-				}
-				c.gameObject.components.Remove(c);
+			go.Kill();
+			if (go.transform.parent != null) {
+				go.transform.parent.children.Remove(go.transform);
+				go.transform.parentT = null;
 			}
-			obj.destroyed = true;
 		}
 
 		internal static void Report(Exception e) {
@@ -269,10 +251,6 @@ namespace UnityEngine {
 		public virtual string name {
 			get { return objectName; }
 			set { objectName = value; }
-		}
-
-		public override string ToString() {
-			return name + " (" + GetType().Name + ")";
 		}
 
 		static bool IsNull(Object o) {
@@ -351,9 +329,6 @@ namespace UnityEngine {
 		public int layer;
 		public string tag = "Untagged";
 		public Transform transform;
-
-		public GameObject() : this("New Game Object") {
-		}
 
 		public GameObject(string name, params Type[] types) {
 			this.name = name;
@@ -543,24 +518,14 @@ namespace UnityEngine {
 
 		public override string name {
 			get { return gameObject.name; }
-			set { gameObject.name = value; }
 		}
 
 		public Transform transform {
 			get { return gameObject.transform; }
 		}
 
-		public string tag {
-			get { return gameObject.tag; }
-			set { gameObject.tag = value; }
-		}
-
 		public Renderer renderer {
 			get { return GetComponent<Renderer>(); }
-		}
-
-		public Component GetComponent(Type type) {
-			return gameObject.GetComponent(type);
 		}
 
 		public T GetComponent<T>() {
@@ -574,16 +539,12 @@ namespace UnityEngine {
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
 			return gameObject.GetComponentsInChildren<T>(includeInactive);
 		}
-
-		public void SendMessage(string methodName, object value = null) {
-			gameObject.SendMessage(methodName, value);
-		}
 	}
 
 	public class Behaviour : Component {
 		[SerializeField] internal bool enabledField = true;
 
-		public virtual bool enabled {
+		public bool enabled {
 			get { return enabledField; }
 			set { enabledField = value; }
 		}
@@ -597,27 +558,6 @@ namespace UnityEngine {
 		internal bool awake;
 		internal bool started;
 		internal bool enabledNow;
-
-		public override bool enabled {
-			get { return enabledField; }
-			set {
-				if (value == enabledField) {
-					return;
-				}
-				enabledField = value;
-				if (!awake || !gameObject.activeInHierarchy) {
-					return;
-				}
-				if (value) {
-					enabledNow = true;
-					Message("OnEnable");
-				} else {
-					enabledNow = false;
-					StopAllCoroutines();
-					Message("OnDisable");
-				}
-			}
-		}
 
 		internal void Wake() {
 			if (!awake) {
@@ -688,66 +628,41 @@ namespace UnityEngine {
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour owner;
 		internal IEnumerator root;
-		Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object wait;
 		float until;
-		int frame;
 		internal bool atEndOfFrame;
-		internal bool done;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) {
 			this.owner = owner;
 			root = routine;
-			stack.Push(routine);
 		}
 
+		// The scripts wait only on a scene load, on seconds or for the end of the frame.
 		internal bool Due() {
 			if (wait is AsyncOperation) {
 				return ((AsyncOperation)wait).isDone;
 			}
-			if (wait is Coroutine) {
-				return ((Coroutine)wait).done;
-			}
-			if (wait is WaitForSeconds) {
-				return Time.time + 0.0001f >= until;
-			}
-			return frame < Time.frameCount;
+			return Time.time + 0.0001f >= until;
 		}
 
 		internal void Step() {
-			atEndOfFrame = false;
-			wait = null;
-			frame = Time.frameCount;
-			while (stack.Count > 0) {
-				IEnumerator top = stack.Peek();
-				bool more;
-				try {
-					more = top.MoveNext();
-				} catch (Exception e) {
-					Engine.Report(e);
-					more = false;
-					stack.Clear();
-				}
-				if (!more) {
-					if (stack.Count > 0) {
-						stack.Pop();
-					}
-					continue;
-				}
-				object cur = top.Current;
-				if (cur is IEnumerator) {
-					stack.Push((IEnumerator)cur);
-					continue;
-				}
-				wait = cur;
-				if (cur is WaitForSeconds) {
-					until = Time.time + ((WaitForSeconds)cur).seconds;
-				}
-				atEndOfFrame = cur is WaitForEndOfFrame;
+			bool more;
+			try {
+				more = root.MoveNext();
+			} catch (Exception e) {
+				Engine.Report(e);
+				more = false;
+			}
+			if (!more) {
+				wait = null;
+				Engine.coroutines.Remove(this);
 				return;
 			}
-			done = true;
-			Engine.coroutines.Remove(this);
+			wait = root.Current;
+			if (wait is WaitForSeconds) {
+				until = Time.time + ((WaitForSeconds)wait).seconds;
+			}
+			atEndOfFrame = wait is WaitForEndOfFrame;
 		}
 	}
 
@@ -767,10 +682,6 @@ namespace UnityEngine {
 
 		public RequireComponent(Type type) {
 			types = new Type[] { type };
-		}
-
-		public RequireComponent(Type type, Type type2) {
-			types = new Type[] { type, type2 };
 		}
 	}
 

@@ -79,13 +79,7 @@ namespace UnityEngine {
 		}
 
 		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
 			set { rotation = Quaternion.Euler(value); }
-		}
-
-		public Vector3 localEulerAngles {
-			get { return localRotation.eulerAngles; }
-			set { localRotation = Quaternion.Euler(value); }
 		}
 
 		public Vector3 TransformPoint(Vector3 p) {
@@ -107,10 +101,6 @@ namespace UnityEngine {
 
 		public void Translate(Vector3 translation) {
 			position += rotation * translation;
-		}
-
-		public void Translate(float x, float y, float z) {
-			Translate(new Vector3(x, y, z));
 		}
 
 		public Transform Find(string path) {
@@ -146,16 +136,15 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Stationary, Ended }
 
 	public struct Touch {
 		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
 		public TouchPhase phase;
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input {
 		static Touch[] touches = new Touch[0];
@@ -187,10 +176,6 @@ namespace UnityEngine {
 
 		public static bool GetKey(string name) {
 			return keys.Contains(name);
-		}
-
-		public static bool GetKey(KeyCode key) {
-			return GetKey(Name(key));
 		}
 
 		public static bool GetKeyDown(string name) {
@@ -380,7 +365,6 @@ namespace UnityEngine {
 	}
 
 	public class Camera : Behaviour {
-		public bool orthographic = true;
 		public float orthographicSize = 640f;
 
 		public static Camera main {
@@ -412,18 +396,11 @@ namespace UnityEngine {
 		}
 
 		public Ray ScreenPointToRay(Vector3 p) {
-			return new Ray(ScreenToWorldPoint(p), Vector3.forward);
+			return new Ray();
 		}
 	}
 
 	public struct Ray {
-		public Vector3 origin;
-		public Vector3 direction;
-
-		public Ray(Vector3 origin, Vector3 direction) {
-			this.origin = origin;
-			this.direction = direction;
-		}
 	}
 
 	public class Collider : Component {
@@ -439,31 +416,16 @@ namespace UnityEngine {
 			hit = new RaycastHit();
 			return false;
 		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) {
-			return Raycast(ray, out hit);
-		}
 	}
 
 	public struct RaycastHit2D {
 		public Collider2D collider;
-
-		public Transform transform {
-			get { return collider == null ? null : collider.transform; }
-		}
-
-		public static implicit operator bool(RaycastHit2D hit) {
-			return hit.collider != null;
-		}
 	}
 
 	public class Collider2D : Behaviour {
-		public bool isTrigger;
-		[SerializeField] internal Vector2 offset;
-
+		// No collider here is set off from its object's centre.
 		public Vector2 center {
-			get { return offset; }
-			set { offset = value; }
+			get { return Vector2.zero; }
 		}
 
 		internal bool Live {
@@ -472,9 +434,8 @@ namespace UnityEngine {
 
 		internal Vector2 WorldCenter {
 			get {
-				Vector3 s = transform.lossyScale;
 				Vector3 p = transform.position;
-				return new Vector2(p.x + offset.x * s.x, p.y + offset.y * s.y);
+				return new Vector2(p.x, p.y);
 			}
 		}
 
@@ -679,7 +640,6 @@ namespace UnityEngine {
 	public class Material : Object {
 		public Shader shader;
 		public Texture mainTexture;
-		public Color color = Color.white;
 
 		public Material(Shader shader) {
 			this.shader = shader;
@@ -689,7 +649,6 @@ namespace UnityEngine {
 		public Material(Material source) {
 			shader = source.shader;
 			mainTexture = source.mainTexture;
-			color = source.color;
 			name = source.name;
 		}
 	}
@@ -747,7 +706,6 @@ namespace UnityEngine {
 				}
 				return own;
 			}
-			set { own = value; sharedMesh = value; }
 		}
 	}
 
@@ -801,7 +759,7 @@ namespace UnityEngine {
 		public float characterSize = 1f;
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4 }
 
 	public class AnimationClip : Object {
 		public float length;
@@ -847,5 +805,5 @@ namespace UnityEngine.UI {
 }
 
 namespace UnityEngine.Rendering {
-	public enum ShadowCastingMode { Off, On }
+	public enum ShadowCastingMode { }
 }

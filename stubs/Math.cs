@@ -1,7 +1,6 @@
 // A plain stand-in for Unity's math types (Vector2, Vector3, Quaternion, Mathf, Rect, Color, Bounds, Random):
 // only the members the game scripts and the engine stand-in use, computed as Unity defines them.
 using System;
-using System.Globalization;
 
 namespace UnityEngine {
 	public struct Vector2 {
@@ -174,26 +173,6 @@ namespace UnityEngine {
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-
-		// Approximate, as Unity: equal when the squared length of the difference is below 1e-10.
-		public static bool operator ==(Vector3 a, Vector3 b) {
-			float dx = a.x - b.x;
-			float dy = a.y - b.y;
-			float dz = a.z - b.z;
-			return dx * dx + dy * dy + dz * dz < 1e-10f;
-		}
-
-		public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
-
-		// "(x.x, y.y, z.z)"; a value that rounds to zero shows as 0.0, never -0.0 (as the .NET Framework formats).
-		public override string ToString() {
-			return "(" + F1(x) + ", " + F1(y) + ", " + F1(z) + ")";
-		}
-
-		static string F1(float f) {
-			string s = f.ToString("F1", CultureInfo.InvariantCulture);
-			return s == "-0.0" ? "0.0" : s;
-		}
 	}
 
 	public struct Quaternion {
@@ -234,39 +213,6 @@ namespace UnityEngine {
 		}
 
 		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
-
-		// Degrees, each in [0, 360), for the Z-X-Y order of Euler.
-		public Vector3 eulerAngles {
-			get {
-				double qx = x, qy = y, qz = z, qw = w;
-				// Elements of the rotation matrix R = Ry * Rx * Rz: m12 = -sin(ex).
-				double m12 = 2.0 * (qy * qz - qw * qx);
-				double ex, ey, ez;
-				if (Math.Abs(m12) < 1.0 - 1e-6) {
-					ex = Math.Asin(-m12);
-					ey = Math.Atan2(2.0 * (qx * qz + qw * qy), 1.0 - 2.0 * (qx * qx + qy * qy));
-					ez = Math.Atan2(2.0 * (qx * qy + qw * qz), 1.0 - 2.0 * (qx * qx + qz * qz));
-				} else {
-					// Gimbal lock: only ey + ez (or ey - ez) is known; Z is taken as 0.
-					ex = m12 < 0.0 ? Math.PI / 2.0 : -Math.PI / 2.0;
-					ey = Math.Atan2(-2.0 * (qx * qz - qw * qy), 1.0 - 2.0 * (qy * qy + qz * qz));
-					ez = 0.0;
-				}
-				return new Vector3(Positive(ex), Positive(ey), Positive(ez));
-			}
-			set { this = Euler(value); }
-		}
-
-		static float Positive(double radians) {
-			float deg = (float)(radians * (180.0 / Math.PI)) % 360f;
-			if (deg < 0f) {
-				deg += 360f;
-			}
-			if (deg >= 360f) {
-				deg -= 360f;
-			}
-			return deg == 0f ? 0f : deg; // never -0
-		}
 
 		// The inverse of a unit quaternion (its conjugate).
 		public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
@@ -355,15 +301,10 @@ namespace UnityEngine {
 
 	// Backed by a System.Random that setting seed re-creates, so runs are repeatable.
 	public static class Random {
-		static int currentSeed;
 		static System.Random rng = new System.Random(0);
 
 		public static int seed {
-			get { return currentSeed; }
-			set {
-				currentSeed = value;
-				rng = new System.Random(value);
-			}
+			set { rng = new System.Random(value); }
 		}
 
 		internal static void Reset() { seed = 0; }

@@ -43,7 +43,6 @@ namespace SmoothMoves {
 		[NonSerialized] internal int plays;
 
 		public int frameInt {
-			get { return (int)frame; }
 			set { frame = value; }
 		}
 	}
@@ -211,9 +210,7 @@ namespace SmoothMoves {
 			} else if (to >= clip.totalFrames) {
 				to = clip.totalFrames;
 				clip.frame = to;
-				if (clip.wrapMode != WrapMode.ClampForever) {
-					clip.enabled = false;
-				}
+				clip.enabled = false;
 			} else {
 				clip.frame = to;
 			}
@@ -270,14 +267,13 @@ namespace SmoothMoves {
 
 	public class Sprite : MonoBehaviour {
 		public Vector2 size;
-		public Color color = Color.white;
 
 		public Vector2 _halfSize {
 			get { return new Vector2(size.x * 0.5f, size.y * 0.5f); }
 		}
 
+		/// <summary>Nothing is drawn, so a tint has nothing to change.</summary>
 		public void SetColor(Color color) {
-			this.color = color;
 		}
 
 		/// <summary>No mesh was built, so there is nothing to free.</summary>

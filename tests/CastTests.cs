@@ -5,9 +5,6 @@ using UnityEngine;
 using Xunit;
 
 public class CastTests : TestBase {
-	// Wait for the ship to fly in, then hold a finger on it (screen (360, 400) is world (0, -240)).
-	const string Hold = "frames 70\ntouch 360 400\n";
-
 	// The kinds each stage flies, by the names they are counted under.
 	static readonly string[][] kinds = {
 		new[] { "enemyFarmer", "enemyFarmer2" },
@@ -29,25 +26,9 @@ public class CastTests : TestBase {
 		new[] { "enemyBoss03" },
 	};
 
-	static Game G {
-		get { return Game.Instance; }
-	}
-
-	// A record resuming stage (0-based); a ship with power has that shoot power and four options.
-	void Save(int stage, int power = 0) {
-		App.playerRecord = new PlayerRecord { totalPlayCount = 1, stage = stage };
-		App.playerRecord.gameScore = new GameScore { bombNum = 5, shootPower = power, optionLevel = power > 0 ? 4 : 0 };
-		App.SaveGame();
-		ResetStatics();
-	}
-
 	// Whether the kind was on show in the output's dumps or was beaten.
 	static bool Seen(string output, string kind) {
 		return Regex.IsMatch(output, "\n *" + kind + @"(\(Clone\))? \(") || G.gameScore.destroyEnemy.ContainsKey(kind + "(Clone)");
-	}
-
-	static string[] Dumps(string output) {
-		return Regex.Split(output, @"\n\d+ dump\n");
 	}
 
 	[Fact]
@@ -76,7 +57,7 @@ public class CastTests : TestBase {
 
 	[Fact]
 	public void ABossStageChangesTheMusicAndItsBossIsHitOnlyOnceDown() {
-		Save(6, 30);
+		Save(6, power: 30);
 		string output = Play(Hold + "frames 60\ndump\nframes 400\n", "game");
 		Assert.Contains("sound BGM_GAME_TIME loop", output);
 		Match boss = Regex.Match(Dumps(output)[1], @"enemyBoss01\(Clone\) \(0, ([\d.]+)\) score 0 life 36\n");
@@ -99,7 +80,7 @@ public class CastTests : TestBase {
 
 	[Fact]
 	public void ExtendEnemiesComeAtTheirCounts() {
-		Save(3, 30);
+		Save(3, power: 30);
 		string[] dumps = Dumps(Play(Hold + "frames 150\ndump\nframes 100\ndump\n", "game"));
 		Assert.DoesNotContain("extend", dumps[1]);
 		Assert.True(G.enemyPopCount >= 12);
@@ -109,7 +90,7 @@ public class CastTests : TestBase {
 
 	[Fact]
 	public void ClearingTheLastStageShowsTheEndingAndATapGoesOn() {
-		Save(16, 30);
+		Save(16, power: 30);
 		string[] dumps = Dumps(Play(Hold + "frames 300\ndump\nframes 300\nrelease\ntap 360 640\nframes 120\ndump\n", "game"));
 		Assert.Contains("ending(Clone)", dumps[1]);
 		Assert.Equal(17, App.playerRecord.stage);

@@ -50,9 +50,9 @@ public class CoreTests : TestBase {
 
 		Assert.Equal(0, App.playerRecord.totalScore);
 		Assert.Equal(1, App.playerRecord.bgm);
-		App.soundManager.PlayBGM(4);
+		App.soundManager.PlayBGM(Constants.BGM_MENU);
 		Frames(1);
-		Assert.Contains("sound clip4 loop", Engine.log);
+		Assert.Contains("sound BGM_MENU loop", Engine.log);
 	}
 
 	[Fact]
@@ -81,25 +81,25 @@ public class CoreTests : TestBase {
 	[Fact]
 	public void SoundPlaysEachEffectOncePerFrameAndHonoursMute() {
 		SoundManager sm = NewSoundManager();
-		sm.PlaySE(3);
-		sm.PlaySE(3);
-		sm.PlaySE(3);
+		sm.PlaySE(Constants.SE_ITEM);
+		sm.PlaySE(Constants.SE_ITEM);
+		sm.PlaySE(Constants.SE_ITEM);
 		Frames(1);
-		Assert.Single(Engine.log.FindAll(l => l == "sound clip3"));
+		Assert.Single(Engine.log.FindAll(l => l == "sound SE_ITEM"));
 
 		sm.MuteSE(true);
-		sm.PlaySE(3);
+		sm.PlaySE(Constants.SE_ITEM);
 		Frames(1);
-		Assert.Single(Engine.log.FindAll(l => l == "sound clip3"));
+		Assert.Single(Engine.log.FindAll(l => l == "sound SE_ITEM"));
 	}
 
 	[Fact]
 	public void BackgroundMusicLoopsMutesAndFadesOut() {
 		SoundManager sm = NewSoundManager();
 		AudioSource bgm = sm.GetComponent<AudioSource>();
-		sm.PlayBGM(5);
+		sm.PlayBGM(Constants.BGM_GAME);
 		Frames(120);
-		Assert.Contains("sound clip5 loop", Engine.log);
+		Assert.Contains("sound BGM_GAME loop", Engine.log);
 		Assert.True(bgm.isPlaying);
 		sm.MuteBGM(true);
 		Assert.False(bgm.isPlaying);

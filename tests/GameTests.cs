@@ -6,13 +6,6 @@ using UnityEngine;
 using Xunit;
 
 public class GameTests : TestBase {
-	// Wait for the ship to fly in, then hold a finger on it (screen (360, 400) is world (0, -240)).
-	const string Hold = "frames 70\ntouch 360 400\n";
-
-	static Game G {
-		get { return Game.Instance; }
-	}
-
 	static Ship ShipOf {
 		get { return G.GetPlayer(); }
 	}
@@ -21,25 +14,10 @@ public class GameTests : TestBase {
 		return G.GetComponentsInChildren<T>().ToList();
 	}
 
-	// A record as if played before (no intro): at stage (0-based), with points, and for a stage in progress its bombs.
-	void Save(int stage, long points = 0, int bombs = 5, int controll = 0) {
-		App.playerRecord = new PlayerRecord { totalPlayCount = 1, stage = stage, totalScore = points, controll = controll };
-		if (stage > 0) {
-			App.playerRecord.gameScore = new GameScore { score = 1234, bombNum = bombs };
-		}
-		App.SaveGame();
-		ResetStatics();
-	}
-
-	// The parts of the output between its dumps.
-	static string[] Parts(string output) {
-		return Regex.Split(output, @"\n\d+ dump\n");
-	}
-
 	[Fact]
 	public void FirstGameShowsTheIntroThenJingleThenStageMusic() {
 		string output = Play("frames 10\ndump\ntap 360 120\nframes 400\n", "game");
-		string[] parts = Parts(output);
+		string[] parts = Dumps(output);
 		Assert.Contains("intro(Clone)", parts[1]);
 		int jingle = parts[1].IndexOf("sound JINGLE_INTRO");
 		Assert.True(jingle >= 0 && parts[1].IndexOf("sound BGM_GAME loop") > jingle);
@@ -55,7 +33,7 @@ public class GameTests : TestBase {
 	[Fact]
 	public void FingerAndKeysFlyTheShip() {
 		Save(0);
-		string[] parts = Parts(Play(Hold + "frames 30\ndump\ntouch 460 400\ndump\ntouch 1000 400\ndump\nrelease\ndump\nhold left\nframes 20\nkey space\nup left\n", "game"));
+		string[] parts = Dumps(Play(Hold + "frames 30\ndump\ntouch 460 400\ndump\ntouch 1000 400\ndump\nrelease\ndump\nhold left\nframes 20\nkey space\nup left\n", "game"));
 		Assert.Contains("sound SE_SHOOT", parts[0]);
 		Assert.Matches(@"shot\(Clone\) \(0, \d", parts[1]);
 		Assert.Contains("    ship (100, -", parts[2]);
@@ -68,7 +46,7 @@ public class GameTests : TestBase {
 		Play("frames 70\nmouse 360 400\nkey up\nmouse 460 400\nmouseup\n", "game");
 		Assert.Equal(100f, ShipOf.transform.position.x, 1);
 
-		Save(0, 0, 5, 1);
+		Save(0, controll: 1);
 		Play(Hold + "touch 460 400\nframes 90\nrelease\n", "game");
 		Assert.True(ShipOf.transform.position.x > 110f);
 	}
@@ -112,7 +90,7 @@ public class GameTests : TestBase {
 	public void BombsEraseEnemyShots() {
 		Save(1);
 		string output = Play("frames 70\ntap 80 100\nframes 130\nhold left\nframes 150\ndump\nrclick 360 640\nframes 40\ndump\n", "game");
-		string[] parts = Parts(output);
+		string[] parts = Dumps(output);
 		Assert.Equal(2, Regex.Matches(output, "sound SE_BOMB").Count);
 		Assert.Contains("enemyShot(Clone)", parts[1]);
 		Assert.DoesNotContain("enemyShot(Clone)", parts[2]);
@@ -122,7 +100,7 @@ public class GameTests : TestBase {
 	[Fact]
 	public void ShopSellsBombsForPoints() {
 		Save(1, 10000, 0);
-		string[] parts = Parts(Play("frames 10\ntap 640 1060\ndump\ntap 360 490\ndump\ntap 360 340\nframes 5\n", "game"));
+		string[] parts = Dumps(Play("frames 10\ntap 640 1060\ndump\ntap 360 490\ndump\ntap 360 340\nframes 5\n", "game"));
 		Assert.Contains("buyBomb (0, -150) button normal", parts[1]);
 		Assert.Contains("sound SE_BUY", parts[1]);
 		Assert.Contains("buyBomb (0, -150) button disable", parts[2]);
@@ -158,7 +136,7 @@ public class GameTests : TestBase {
 	[Fact]
 	public void ClearedStageSavesAndTheNextOneStarts() {
 		Save(0);
-		string[] parts = Parts(Play(Hold + "frames 280\ndump\nframes 150\ndump\nrelease\n", "game"));
+		string[] parts = Dumps(Play(Hold + "frames 280\ndump\nframes 150\ndump\nrelease\n", "game"));
 		Assert.Contains("sound JINGLE_CLEAR", parts[0]);
 		Assert.Contains("CLEAR(Clone)", parts[1]);
 		Assert.Contains("text \"STAGE 02\"", parts[2]);

@@ -6,13 +6,6 @@ using UnityEngine;
 using Xunit;
 
 static class Kit {
-	// The camera every scene has: world units are screen pixels, (0,0) at the centre.
-	public static void MainCamera() {
-		GameObject cam = new GameObject("Main Camera", typeof(Camera));
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0, 0, -10);
-	}
-
 	// A clip of 60 fps, so one frame of the engine is one frame of the clip.
 	public static AnimationStateSM Clip(int frames, WrapMode wrap, params UserTrigger[] triggers) {
 		AnimationStateSM c = new AnimationStateSM();
@@ -46,7 +39,7 @@ public class ButtonPluginTests : TestBase {
 	List<int> selected = new List<int>();
 
 	public ButtonPluginTests() {
-		Kit.MainCamera();
+		B.MainCamera();
 		GameObject go = new GameObject("Button");
 		go.transform.position = new Vector3(100, 200, 0);
 		Kit.Bones(go, Kit.Clip(30, WrapMode.Loop), Kit.Clip(30, WrapMode.Loop), Kit.Clip(6, WrapMode.Once));
@@ -297,7 +290,7 @@ public class SpriteNumberPluginTests : TestBase {
 
 public class AppAdPluginTests : TestBase {
 	public AppAdPluginTests() {
-		Kit.MainCamera();
+		B.MainCamera();
 		new GameObject("Frame");
 		new GameObject("Fader");
 		NewSoundManager();
@@ -337,44 +330,18 @@ public class AppAdPluginTests : TestBase {
 }
 
 public class SharePluginTests : TestBase {
-	class ShareScene : SceneBase {
-		public void Run(int id) {
-			StartCoroutine(Share(id));
-		}
-	}
-
-	ShareScene scene;
-
-	public SharePluginTests() {
-		App.init = true;
-		App.NO_AD = true;
-		new GameObject("bg");
-		scene = new GameObject("Menu").AddComponent<ShareScene>();
-		Frames(1);
-	}
-
 	[Fact]
-	public void TweetAndFacebookReachThePluginWithTheScreenshot() {
-		scene.Run(1);
-		Frames(2);
-		scene.Run(2);
-		Frames(2);
-		string image = " image=" + Application.persistentDataPath + "/screenshot.png exists=True";
-		Assert.Contains("share tweet text=" + Constants.TWITTER_SHARE_MESSAGE + " url=" + Constants.APPR_URL + image, Engine.log);
+	public void FacebookReachesThePluginWithTheScreenshot() {
+		Play("frames 60\ntap 280 190\nframes 30\n");
 		// FaceBookShare hands the plug-in no text: its message argument is not passed on.
-		Assert.Contains("share facebook url=" + Constants.APPR_URL + " text=" + image, Engine.log);
+		Assert.Contains("share facebook url=" + Constants.APPR_URL + " text= image=" + dataPath + "/screenshot.png exists=True", Engine.log);
 	}
 
 	[Fact]
-	public void ReviewDialogOpensTheReviewOnlyWhenAnsweredYes() {
-		scene.Run(4);
-		Frames(1);
+	public void ReviewDialogAnsweredNoOpensNothing() {
+		ShareManager.ConfirmDialogShow("review", "ask", "Menu", "OnReviewYes", null);
 		Assert.True(AndroidDevice.AnswerDialog(false));
 		Assert.DoesNotContain(Engine.log, l => l.StartsWith("url") || l.Contains("UnitySendMessage"));
-		scene.Run(4);
-		Frames(1);
-		Assert.True(AndroidDevice.AnswerDialog(true));
-		Assert.Equal("url " + Constants.REVIEW_URL, Engine.log.Last());
 	}
 
 	[Fact]

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -72,16 +73,32 @@ public abstract class TestBase : IDisposable {
 		}
 	}
 
+	// The sound manager as the host's scenes have it: a live copy of the registered Prefabs/SoundManager.
 	protected static SoundManager NewSoundManager() {
-		GameObject go = new GameObject("SoundManager");
-		SoundManager sm = go.AddComponent<SoundManager>();
-		sm.audioClipList = new List<AudioClip>();
-		for (int i = 0; i < 25; i++) {
-			AudioClip clip = new AudioClip();
-			clip.name = "clip" + i;
-			clip.length = 1f;
-			sm.audioClipList.Add(clip);
+		Scenes.Register();
+		return ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Prefabs/SoundManager"))).GetComponent<SoundManager>();
+	}
+
+	// Wait for the ship to fly in, then hold a finger on it (screen (360, 400) is world (0, -240)).
+	protected const string Hold = "frames 70\ntouch 360 400\n";
+
+	protected static Game G {
+		get { return Game.Instance; }
+	}
+
+	// A record as if played before (no intro): at stage (0-based), with points, and for a stage in progress its bombs,
+	// the control mode and a ship with that shoot power and, with power, four options.
+	protected void Save(int stage, long points = 0, int bombs = 5, int controll = 0, int power = 0) {
+		App.playerRecord = new PlayerRecord { totalPlayCount = 1, stage = stage, totalScore = points, controll = controll };
+		if (stage > 0) {
+			App.playerRecord.gameScore = new GameScore { score = 1234, bombNum = bombs, shootPower = power, optionLevel = power > 0 ? 4 : 0 };
 		}
-		return sm;
+		App.SaveGame();
+		ResetStatics();
+	}
+
+	// The parts of the output between its dumps.
+	protected static string[] Dumps(string output) {
+		return Regex.Split(output, @"\n\d+ dump\n");
 	}
 }
