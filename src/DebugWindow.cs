@@ -105,6 +105,7 @@ public class DebugWindow : MonoBehaviour {
 			stringList = new List<string>();
 		}
 		stringList.Clear();
+		textMesh.text = string.Empty;
 
 		if (autoSnap) {
 			UpdateWindow();
@@ -115,7 +116,7 @@ public class DebugWindow : MonoBehaviour {
 	// 表示更新
 	//------------------------------------------------------------
 	private void UpdateWindow() {
-		// Acts only while displayed: an empty list hides both parts; otherwise the background is
+		// Hidden, or displayed with an empty list, both parts are hidden; otherwise the background is
 		// scaled to the text renderer's bounds and shifted by half that size right and down.
 		if (disp) {
 			if ((stringList == null) || (stringList.Count == 0)) {
@@ -131,6 +132,10 @@ public class DebugWindow : MonoBehaviour {
 					this.bg.transform.localPosition = new Vector3(mr.bounds.extents.x,-mr.bounds.extents.y,0);
 				}
 			}
+		}
+		else {
+			this.bg.SetActive(false);
+			this.textMesh.gameObject.SetActive(false);
 		}
 	}
 }

@@ -125,6 +125,7 @@ public class EnemyDokira : EnemyMass
 		if (escape) {
 			float x = this.transform.position.y;
 			this.destroyMove				= new Vector2(0f, (640.0f - x)/ESCAPE_TIME);
+			this.escapeTime					= 0f;
 		}
 		// 逃げない場合は基底
 		else {

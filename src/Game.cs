@@ -784,7 +784,7 @@ public class Game : SceneBase {
 
 	private void OnEnemySpawn( GameObject enemy ) {
 		++enemyPopCount;
-		if (extendInterval > 0 && extendEnemy != null && (enemyPopCount - extendStart) % extendInterval == 0) {
+		if (extendInterval > 0 && extendEnemy != null && enemyPopCount >= extendStart && (enemyPopCount - extendStart) % extendInterval == 0) {
 			// 残機増加敵を出す
 			Vector3 pos = new Vector3(-ship.gameObject.transform.position.x, 640.0f, 0.0f);
 			extendEnemy.Create (pos, 0);
@@ -794,7 +794,7 @@ public class Game : SceneBase {
 			int difficulty = App.playerRecord.stage % extend2IntervalList.Count;
 			int fileExt2Interval = extend2IntervalList [difficulty];
 
-			if (extend2Enemy != null && fileExt2Interval > 0 && (enemyPopCount - extend2Start) % fileExt2Interval == 0) {
+			if (extend2Enemy != null && fileExt2Interval > 0 && enemyPopCount >= extend2Start && (enemyPopCount - extend2Start) % fileExt2Interval == 0) {
 				// 残機ドーピング敵を出す
 				Vector3 pos = new Vector3(Random.Range(-360, 360), 640.0f, 0.0f);
 				extend2Enemy.Create (pos, 0);

@@ -533,10 +533,12 @@ public class SMAnimExtender : MonoBehaviour
 				string[] param = tag.Split(tagSplitter);
 				if(param.Length > 1) {
 					Transform child = gameObject.transform.Find(param[1]);
-					if(destroyList.Contains(child.gameObject)) {
-						destroyList.Remove(child.gameObject);
+					if(child != null) {
+						if(destroyList.Contains(child.gameObject)) {
+							destroyList.Remove(child.gameObject);
+						}
+						Destroy(child.gameObject);
 					}
-					Destroy(child.gameObject);
 				}else {
 					Destroy(transform.gameObject);
 				}
@@ -591,7 +593,10 @@ public class SMAnimExtender : MonoBehaviour
 					if(int.TryParse(param[1],out layerIndex)) {
 						gameObject.layer = layerIndex;
 					} else {
-						gameObject.layer = LayerMask.NameToLayer(param[1]);
+						layerIndex = LayerMask.NameToLayer(param[1]);
+						if(layerIndex >= 0) {
+							gameObject.layer = layerIndex;
+						}
 					}
 				}
 			}
@@ -710,12 +715,15 @@ public class SMAnimExtender : MonoBehaviour
 	/// <param name="boneNodeIndex">Bone node index.</param>
 	/// <param name="force">If set to <c>true</c> force.</param>
 	public static void RevertBoneShader(BoneAnimation boneAnimation, int boneNodeIndex, bool force = false) {
+		if(boneNodeIndex < 0) {
+			return;
+		}
 		AnimationBone boneSource = boneAnimation.mBoneSource[boneNodeIndex];
 		if(boneSource.materialIndex < 0) {
 			return;
 		}
 		Material original = boneAnimation.mMaterialSource[boneSource.materialIndex];
-		int originalIndex = 0;
+		int originalIndex = boneSource.materialIndex;
 		for(int i = 0;i < boneAnimation.triggerFrames.Length;i++) {
 			TriggerFrameBone triggerFrameBone = boneAnimation.triggerFrames[i].GetTriggerFrameBone(boneNodeIndex);
 			if(triggerFrameBone != null && triggerFrameBone.triggerEventTypes.Contains(TriggerFrameBone.TRIGGER_EVENT_TYPE.ChangeMaterial) && triggerFrameBone.materialIndex == boneSource.materialIndex) {
@@ -754,6 +762,9 @@ public class SMAnimExtender : MonoBehaviour
 	/// <param name="replaceShader">Replace shader.</param>
 	/// <param name="force">If set to <c>true</c> force.</param>
 	public static void ChangeBoneShader(BoneAnimation boneAnimation, int boneNodeIndex, Shader replaceShader, bool force = false) {
+		if(boneNodeIndex < 0) {
+			return;
+		}
 		AnimationBone boneSource = boneAnimation.mBoneSource[boneNodeIndex];
 		if(boneSource.materialIndex < 0) {
 			return;

@@ -229,7 +229,7 @@ public class SMAnimationButton : MonoBehaviour
 
 	public void SetDisable()
 	{
-		state = STATE.DISABLE;
+		ButtonEnable(false);
 	}
 
 	public void SetTouchBeginFunc(System.Func<SMAnimationButton, bool> onTouchBeginFunc)

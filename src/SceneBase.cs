@@ -55,9 +55,9 @@ public abstract class SceneBase : MonoBehaviour {
 
 		App.BannerDisp();
 
-		StartImpl();
-
 		next = false;
+
+		StartImpl();
 
 		// ソーシャル共有したシーンに戻ったとき
 		OnShareEnd( null );

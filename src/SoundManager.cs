@@ -158,10 +158,11 @@ public class SoundManager : MonoBehaviour
 	private IEnumerator CoFadeOutBGM( BANK bank, float term )
 	{
 		float time = term;
+		float startVol = audioSourceArray[(int)bank].volume;
 		do
 		{
 			time -= Time.deltaTime;
-			float vol = audioSourceArray[(int)bank].volume * time / term;
+			float vol = startVol * Mathf.Max(time, 0f) / term;
 			audioSourceArray[(int)bank].volume = vol;
 			yield return new WaitForEndOfFrame();
 		} while(time>0);

@@ -79,7 +79,7 @@ public class LibraryTests : TestBase {
 		Assert.False(move.activeSelf || bomb.activeSelf);
 	}
 
-	// DebugWindow (auto-fitting, displayed): Log echoes to the console and keeps the last lineNum lines; Clear hides the window.
+	// DebugWindow (auto-fitting, displayed): Log echoes to the console and keeps the last lineNum lines; Clear and DispOn(false) hide the window.
 	[Fact]
 	public void DebugWindowKeepsTheLastLinesAndClearHidesIt() {
 		GameObject go = B.Obj("DebugWindow");
@@ -103,6 +103,15 @@ public class LibraryTests : TestBase {
 		Assert.Equal(new Vector3(5f, 4f, 0f), bg.transform.localScale);
 		window.Clear();
 		Assert.False(bg.activeSelf || text.gameObject.activeSelf);
+		window.Log("five");
+		window.DispOn(false);
+		Assert.False(bg.activeSelf || text.gameObject.activeSelf);
+
+		// Without autoSnap, Clear still empties the text.
+		B.Set(window, "autoSnap", false);
+		window.DispOn();
+		window.Clear();
+		Assert.Equal("", text.text);
 	}
 
 	// PlayerRecord: level tables at both ends, option prices by level up to the cap, the login bonus by day, and Maintain growing old arrays.

@@ -100,6 +100,15 @@ public class ButtonPluginTests : TestBase {
 		Finger(on, TouchPhase.Ended);
 		NoFinger();
 		Assert.Equal(SMAnimationButton.STATE.DISABLE, button.state);
+
+		// Disabled while pressed: the finger is let go, so lifting it selects nothing.
+		button.ButtonEnable(true);
+		Finger(on, TouchPhase.Began);
+		button.SetDisable();
+		Finger(on, TouchPhase.Moved);
+		Finger(on, TouchPhase.Ended);
+		NoFinger();
+		Assert.Equal(SMAnimationButton.STATE.DISABLE, button.state);
 		Assert.Empty(selected);
 	}
 
@@ -187,9 +196,10 @@ public class AnimExtenderPluginTests : TestBase, ISMAnimExtenderTouchWaitEventLi
 		Assert.Same(go.transform, star.transform.parent);
 	}
 
+	// The last trigger first names a child that is not there, which is skipped, then destroys the object.
 	[Fact]
 	public void TouchWaitsForAKeyAndDestroyRemovesTheObject() {
-		Kit.Bones(go, Kit.Clip(20, WrapMode.Once, Kit.At(2, "touch"), Kit.At(6, "touch:off"), Kit.At(8, "destroy")));
+		Kit.Bones(go, Kit.Clip(20, WrapMode.Once, Kit.At(2, "touch"), Kit.At(6, "touch:off"), Kit.At(8, "destroy:Gone&destroy")));
 		go.AddComponent<SMAnimExtender>();
 		SMAnimExtender.RegisterListener(this);
 		Frames(2);
