@@ -115,7 +115,7 @@ public class App {
 		// Moves the frame down in proportion to the banner's share of the screen height. For
 		// example, a 100 px banner on a 1280 px screen gives bannerRate 0.078125 and y = -100. The
 		// value is set, not added, so repeated calls do not stack.
-		pos.y = -1280f*bannerRate;
+		pos.y = -Constants.SCREEN_HEIGHT*bannerRate;
 		frame.transform.localPosition = pos;
 	}
 

@@ -72,13 +72,13 @@ public class Collection : SceneBase {
 		if ((select == BUTTON_NONE) || (select == BUTTON_BACK)) {
 			// バックキーがおされたらスタート画面へ
 			if (backKey || (select == BUTTON_BACK)) {
-				App.soundManager.PlaySE(10);
+				App.soundManager.PlaySE(Constants.SE_CANCEL);
 				StartLoadSceneCoroutine("menu");
 			}
 			return;
 		}
 
-		App.soundManager.PlaySE(9);
+		App.soundManager.PlaySE(Constants.SE_SELECT);
 		if (select == BUTTON_LEFT) {
 			page--;
 		}

@@ -58,7 +58,7 @@ public class ControllPanel : MonoBehaviour {
 
 	public void SetTopPos(int offset) {
 		Vector3 pos = top.transform.localPosition;
-		top.transform.localPosition = new Vector3 (pos.x, 586 - (1280 * offset / Screen.height), pos.z);
+		top.transform.localPosition = new Vector3 (pos.x, 586 - (Constants.SCREEN_HEIGHT * offset / Screen.height), pos.z);
 	}
 
 	public int GetTopSize() {

@@ -25,6 +25,6 @@ public class EnemyBacula : Enemy
 	public override void Hit(float power)
 	{
 		// 効果音再生
-		App.soundManager.PlaySE(23);
+		App.soundManager.PlaySE(Constants.SE_BACULA);
 	}
 }

@@ -83,7 +83,7 @@ public class EnemyBoss2 : EnemyMass
 
 		// 効果音再生
 		if (life > 0.0f && UnityEngine.Random.Range(0, 20) == 0) {
-			App.soundManager.PlaySE(19);
+			App.soundManager.PlaySE(Constants.SE_DAMAGE);
 		}
 	}
 }

@@ -112,7 +112,7 @@ public class EnemyDokira : EnemyMass
 
 		// 効果音再生
 		if (life > 0.0f && UnityEngine.Random.Range(0, 20) == 0) {
-			App.soundManager.PlaySE(19);
+			App.soundManager.PlaySE(Constants.SE_DAMAGE);
 		}
 	}
 

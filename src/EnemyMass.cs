@@ -87,7 +87,7 @@ public class EnemyMass : Enemy
 	protected override void Dead()
 	{
 		// 効果音再生
-		App.soundManager.PlaySE(12);
+		App.soundManager.PlaySE(Constants.SE_DESTROY_S);
 
 		// 撃破アニメーション
 		SetAnimIndex((int)ANIM_NUM.DEAD);

@@ -76,7 +76,7 @@ public class EnemyPart : Enemy
 	protected override void Dead()
 	{
 		// 効果音再生
-		App.soundManager.PlaySE(12);
+		App.soundManager.PlaySE(Constants.SE_DESTROY_S);
 		
 		// アニメがあるなら表示する
 		if (anim) {

@@ -74,7 +74,7 @@ public class EnemyS : Enemy
 	//------------------------------------------------
 	protected override void Dead()
 	{
-		App.soundManager.PlaySE(12);
+		App.soundManager.PlaySE(Constants.SE_DESTROY_S);
 
 		// 撃破アニメーション
 		SetAnimIndex((int)ANIM_NUM.DEAD);

@@ -188,11 +188,11 @@ public class Game : SceneBase {
 	};
 
 	private int[] playerStartSE = new int[] {
-		5, 6, 7
+		Constants.SE_PLAYERSELECT1, Constants.SE_PLAYERSELECT2, Constants.SE_PLAYERSELECT3
 	};
 
 	private int[] playerMissSE = new int[] {
-		16, 17, 18
+		Constants.SE_PLAYERMISS1, Constants.SE_PLAYERMISS2, Constants.SE_PLAYERMISS3
 	};
 	
 	public static Game Instance {
@@ -243,7 +243,7 @@ public class Game : SceneBase {
 		moveArea = touch.GetComponent<SMAnimationButton> ();
 		touch.SetActive (false);
 
-		rangeMove.height = 1280 - App.bannerHeight;
+		rangeMove.height = Constants.SCREEN_HEIGHT - App.bannerHeight;
 		if (cont) {
 			cont.InitButtonPos (App.playerRecord.buttonPos == 0);
 			cont.SetTopPos (App.bannerHeight);
@@ -296,7 +296,7 @@ public class Game : SceneBase {
 	private void GameStart() {
 		if (App.playerRecord.stage == 0) {
 			App.soundManager.StopBGM ();
-			App.soundManager.PlaySE (21);
+			App.soundManager.PlaySE (Constants.JINGLE_INTRO);
 			Invoke ("BGMStart", 6.27f);
 		} else {
 			BGMStart ();
@@ -418,7 +418,7 @@ public class Game : SceneBase {
 			} else if (startStage) {
 				if (!gameStart && !animTextArray [ANIM_CLEAR].gameObject.activeSelf) {
 					animTextArray [ANIM_CLEAR].gameObject.SetActive (true);
-					App.soundManager.PlaySE (4);
+					App.soundManager.PlaySE (Constants.JINGLE_CLEAR);
 					// エンディング
 					if (App.playerRecord.stage % stageDifficulty.Length == 0) {
 						if (cont) {
@@ -475,7 +475,7 @@ public class Game : SceneBase {
 
 		long price = PlayerRecord.GetBombPrice(gameScore.bombNum);
 		playerSelectNumberList [PLAYERSELECT_NUMBER_BOMBPRICE].UpdateNumber (price);
-		playerSelectButtonList [PLAYERSELECT_BUTTON_BUYBOMB].ButtonEnable (price <= App.playerRecord.totalScore && gameScore.bombNum < 999);
+		playerSelectButtonList [PLAYERSELECT_BUTTON_BUYBOMB].ButtonEnable (price <= App.playerRecord.totalScore && gameScore.bombNum < Constants.BOMB_MAX);
 	}
 
 	protected void SetupShip() {
@@ -584,13 +584,13 @@ public class Game : SceneBase {
 	}
 
 	public bool SNSButton(SMAnimationButton btn) {
-		App.soundManager.PlaySE (9);
+		App.soundManager.PlaySE (Constants.SE_SELECT);
 		StartCoroutine (Share(btn.id));
 		return true;
 	}
 
 	public bool SelectButton(SMAnimationButton btn) {
-		App.soundManager.PlaySE (9);
+		App.soundManager.PlaySE (Constants.SE_SELECT);
 		if (status != STATUS.PAUSE) {
 			InitPause ();
 		}
@@ -614,7 +614,7 @@ public class Game : SceneBase {
 		if (status != STATUS.RESULT) {
 			return false;
 		}
-		App.soundManager.PlaySE (9);
+		App.soundManager.PlaySE (Constants.SE_SELECT);
 		switch (btn.id) {
 		case 1:
 			gameScore.Init ();
@@ -663,18 +663,18 @@ public class Game : SceneBase {
 		// BGM選択
 		if (clearScore [stage] > 0) {
 			// 通常
-			bgm = 1;
+			bgm = Constants.BGM_GAME;
 		} else if (clearScore [stage - 1] == 0) {
 			// 終盤
 			if (clearScore.Length - 1 == stage) {
-				bgm = 3;
+				bgm = Constants.BGM_GAME_BOSS;
 			} else {
 				// ボス戦BGM
-				bgm = 3;
+				bgm = Constants.BGM_GAME_BOSS;
 			}
 		} else {
 			// ボス戦開始
-			bgm = 2;
+			bgm = Constants.BGM_GAME_TIME;
 		}
 	}
 	public bool SelectPlayerButton(SMAnimationButton btn) {
@@ -686,7 +686,7 @@ public class Game : SceneBase {
 			long price = PlayerRecord.GetBombPrice(gameScore.bombNum);
 			App.playerRecord.totalScore -= price;
 			gameScore.bombNum += 1;
-			App.soundManager.PlaySE (15);
+			App.soundManager.PlaySE (Constants.SE_BUY);
 			break;
 		}
 		settingUpdate = true;

@@ -27,7 +27,7 @@ public class GroundScope : MonoBehaviour
 			
 				if (aTarget != null)
 				{
-					App.soundManager.PlaySE(22);
+					App.soundManager.PlaySE(Constants.SE_BLASTER);
 					aTarget.LockOn();
 					shoot.Create(Game.Instance.GetPlayer().gameObject.transform.position, aTarget);
 					SMAnimExtender aAnim = anim.GetComponent<SMAnimExtender>();

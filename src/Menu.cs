@@ -21,11 +21,11 @@ public class Menu : SceneBase
 		// フェードイン
 		App.fader.ExecFadeIn( 0.5f );
 
-        if( (App.playerRecord.totalPlayCount > 5) && (App.playerRecord.tutorial[1] == false) )
+        if( (App.playerRecord.totalPlayCount > 5) && (App.playerRecord.tutorial[Constants.TUTORIAL_REVIEW_ASK] == false) )
 		{
-			App.playerRecord.tutorial[1] = true;
+			App.playerRecord.tutorial[Constants.TUTORIAL_REVIEW_ASK] = true;
 			App.SaveGame();
-			StartCoroutine( Share(4) );
+			StartCoroutine( Share(SHARE_ID_REVIEW) );
 		}
 	}
 
@@ -43,7 +43,7 @@ public class Menu : SceneBase
 			switch( select )
 			{
 			case 1:			// ゲーム
-				App.mode = 0;
+				App.mode = Constants.MODE_NORMAL;
 				App.playerRecord.stage = 0;
 				Destroy( bg, 0.5f );
 				StartLoadSceneCoroutine( "game", 0.5f );
@@ -58,7 +58,7 @@ public class Menu : SceneBase
 
 			select = 0;
 
-			App.soundManager.PlaySE( 9 );
+			App.soundManager.PlaySE( Constants.SE_SELECT );
 			App.fader.ExecFadeOut( 0.5f );
 		}
 	}

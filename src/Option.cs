@@ -245,7 +245,7 @@ public class Option : MonoBehaviour
 		GameObject obj;
 		obj = shoot.Create(transform.position, 0);
 		obj.SetActive(true);
-		App.soundManager.PlaySE(11);
+		App.soundManager.PlaySE(Constants.SE_SHOOT);
 	}
 
 	public void Move(Vector2 move)

@@ -216,7 +216,7 @@ public class Ship : Option
 		obj = bomb.Create(transform.position + new Vector3(0, 0, 1.5f), 0);
 		obj.SetActive(true);
 		activeBomb = obj.GetComponent<Bomb>();
-		App.soundManager.PlaySE(13);
+		App.soundManager.PlaySE(Constants.SE_BOMB);
 
 		return true;
 	}
@@ -232,36 +232,36 @@ public class Ship : Option
 		if (aLayerName == "Item")
 		{
 			Item anItem = col.gameObject.GetComponent<Item>();
-			int voice = 14;
+			int voice = Constants.SE_ITEM;
 			switch (anItem.sort)
 			{
 				case Constants.Item.SPEEDUP:
 					speed += 0.05f; 
 					break;
 				case Constants.Item.SHOOTPOWER:
-					if (Game.Instance.gameScore.shootPower < 999)
+					if (Game.Instance.gameScore.shootPower < Constants.SHOOTPOWER_MAX)
 					{
 						Game.Instance.gameScore.shootPower++;
 					}
 					break;
 				case Constants.Item.RAPIDFIRE:
-					if (Game.Instance.gameScore.rapidFire < 999)
+					if (Game.Instance.gameScore.rapidFire < Constants.RAPIDFIRE_MAX)
 					{
 						Game.Instance.gameScore.rapidFire++;
 					}
 					break;
 				case Constants.Item.BOMB:
-					if (Game.Instance.gameScore.bombNum < 999)
+					if (Game.Instance.gameScore.bombNum < Constants.BOMB_MAX)
 					{
 						Game.Instance.gameScore.bombNum += 3;
 					}
-					if (Game.Instance.gameScore.bombNum > 999)
+					if (Game.Instance.gameScore.bombNum > Constants.BOMB_MAX)
 					{
-						Game.Instance.gameScore.bombNum = 999;
+						Game.Instance.gameScore.bombNum = Constants.BOMB_MAX;
 					}
 					break;
 				case Constants.Item.MULTIPLE:
-					if (Game.Instance.gameScore.optionLevel < 6)
+					if (Game.Instance.gameScore.optionLevel < Constants.OPTION_MAX)
 					{
 						Game.Instance.gameScore.optionLevel++;
 					}
@@ -272,7 +272,7 @@ public class Ship : Option
 					ItemCard itemCard = anItem as ItemCard;
 					Card card = Game.Instance.AddCard(itemCard.no);
 					extendTime = card.ExtendTime();
-					voice = 20;
+					voice = Constants.SE_YELL;
 					break;
 			}
 			Destroy(col.gameObject);

@@ -42,7 +42,7 @@ public class ShipSolvalou : Ship
 		{
 			if( active[i] == true )
 			{
-				int[] se = { 6, 5 };
+				int[] se = { Constants.SE_PLAYERSELECT2, Constants.SE_PLAYERSELECT1 };
 
 				bool playSE = false;
 
@@ -100,7 +100,7 @@ public class ShipSolvalou : Ship
 
 	public override void Fire()
 	{
-		if( state == 5 )
+		if( state == STATE_MISS )
 			return;
 
 		base.Fire();

@@ -4,7 +4,7 @@ public class ShipW : Ship
 {
 	public override void Fire()
 	{
-		if( state == 5 )
+		if( state == STATE_MISS )
 			return;
 
 		base.Fire();

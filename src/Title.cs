@@ -22,7 +22,7 @@ public class Title : SceneBase {
 		btnArray[btnArray.Length - 1].gameObject.SetActive( false );
 
 		App.AdIconDisp();
-		App.soundManager.PlayBGM( 0, true );
+		App.soundManager.PlayBGM( Constants.BGM_MENU, true );
 		App.fader.ExecFadeIn( 0.5f );
 	}
 
@@ -50,7 +50,7 @@ public class Title : SceneBase {
 
 		if( isTouched ) {
 			App.AdIconHide();
-			App.soundManager.PlaySE( 8 );
+			App.soundManager.PlaySE( Constants.SE_START );
 			StartLoadSceneCoroutine( "menu" );
 			App.fader.ExecFadeOut( 0.5f );		// (フェードを)促進する(笑)
 		}
@@ -67,7 +67,7 @@ public class Title : SceneBase {
 			return true;
 		}
 
-		App.soundManager.PlaySE( 9 );
+		App.soundManager.PlaySE( Constants.SE_SELECT );
 		StartCoroutine( Share( btn.id ) );
 
 		return true;
