@@ -256,7 +256,7 @@ public class App {
             // Rotates the checksum right by one bit, so 0x00000003 becomes 0x80000001. Its bytes
             // are then stored in the order bits 8–15, 24–31, 16–23, 0–7, so 0x11223344 is written
             // as 33 11 22 44. CheckCRCbytas must repeat both steps exactly.
-            sum = ((((sum & 1) != 0) ? (uint)0x80000000u : 0) + (sum >> 1));
+            sum = ((((sum & 1) != 0) ? 0x80000000u : 0) + (sum >> 1));
         }
         data[dst++] = (byte)((sum & 0x0000FF00u) >> 8);
         data[dst++] = (byte)((sum & 0xFF000000u) >> 24);
@@ -272,7 +272,7 @@ public class App {
         int i = data.Length - 4;
         uint sum = GetCRC32(data, 0, i);
         unchecked {
-            sum = ((((sum & 1) != 0) ? (uint)0x80000000u : 0) + (sum >> 1));
+            sum = ((((sum & 1) != 0) ? 0x80000000u : 0) + (sum >> 1));
         }
         if (data[i++] != (byte)((sum & 0x0000FF00u) >> 8))
             return (false);

@@ -697,8 +697,8 @@ public class Game : SceneBase {
 		return ship;
 	}
 	public int GetPopupItem() {
-		if (Random.Range ((float)0, 100) < 80.0f) {
-			if (Random.Range ((float)0, 100) < 50.0f) {
+		if (Random.Range (0.0f, 100) < 80.0f) {
+			if (Random.Range (0.0f, 100) < 50.0f) {
 				return 0;
 			} else {
 				return 1;

@@ -64,25 +64,25 @@ public class GameScore {
     public void Serialize(Stream stream) {
         BinaryWriter writer = new BinaryWriter(stream);
         if (writer != null) {
-            writer.Write((int)DATA_VERSION);
-            writer.Write((long)score);
-            writer.Write((int)destroyEnemy.Count);
+            writer.Write(DATA_VERSION);
+            writer.Write(score);
+            writer.Write(destroyEnemy.Count);
             foreach (var key in destroyEnemy.Keys) {
-                writer.Write((string)key);
-                writer.Write((int)destroyEnemy[key]);
+                writer.Write(key);
+                writer.Write(destroyEnemy[key]);
             }
-            writer.Write((int)difficulty);
-            writer.Write((int)rapidFire);
-            writer.Write((int)shootPower);
-            writer.Write((int)optionLevel);
-            writer.Write((int)bombNum);
-            writer.Write((int)currentShip);
+            writer.Write(difficulty);
+            writer.Write(rapidFire);
+            writer.Write(shootPower);
+            writer.Write(optionLevel);
+            writer.Write(bombNum);
+            writer.Write(currentShip);
             for (int index = 0; index < popupCardArray.Length; ++index) {
-                writer.Write((int)popupCardArray[index]);
+                writer.Write(popupCardArray[index]);
             }
-            writer.Write((int)cardList.Count);
+            writer.Write(cardList.Count);
             foreach (var value in cardList) {
-                writer.Write((int)value);
+                writer.Write(value);
             }
         }
     }

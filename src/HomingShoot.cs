@@ -55,7 +55,7 @@ public class HomingShoot : Shoot
 		if( target && (target.IsDead() == false) && (target.invincible == false) )
 		{
 			Vector3 direction = target.transform.position - transform.position;
-			float maxMagnitudeDelta = glowStrength * App.deltaTime;;
+			float maxMagnitudeDelta = glowStrength * App.deltaTime;
 
 			speed = Vector3.RotateTowards( speed, direction, maxMagnitudeDelta, 0.0f );
 

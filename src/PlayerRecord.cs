@@ -44,7 +44,7 @@ public class PlayerRecord
 	{
 		PlayerRecord pr = new PlayerRecord();
 		BinaryReader reader = new BinaryReader( stream );
-		if( (object)reader != null )
+		if( reader != null )
 		{
             int ver = reader.ReadInt32();   // ver:3
 			if( ver == DATA_VERSION )
@@ -75,8 +75,8 @@ public class PlayerRecord
 
 	public void Serialize( Stream stream )
 	{
-		BinaryWriter writer = new BinaryWriter(stream);;
-		if( (object)writer != null )
+		BinaryWriter writer = new BinaryWriter(stream);
+		if( writer != null )
 		{
 			if( (gameScore == null) && (stage > 0) )
 				stage = 0;

@@ -722,7 +722,6 @@ public class SMAnimExtender : MonoBehaviour
 		if(boneSource.materialIndex < 0) {
 			return;
 		}
-		Material original = boneAnimation.mMaterialSource[boneSource.materialIndex];
 		int originalIndex = boneSource.materialIndex;
 		for(int i = 0;i < boneAnimation.triggerFrames.Length;i++) {
 			TriggerFrameBone triggerFrameBone = boneAnimation.triggerFrames[i].GetTriggerFrameBone(boneNodeIndex);

@@ -322,7 +322,6 @@ public class Ship : Option
 
 	public float Damage(float damage)
 	{
-		int a = (int)System.Math.Ceiling(damage);
 		damage -= 1.0f;
 
 		Miss();

@@ -132,7 +132,7 @@ public class StageManager : MonoBehaviour {
     		foreach (SpawnManager spawn in this.spawnList) {
                 spawn.Restart();
                 
-                System.Object seed = spawn.GetSeed();
+                SpawnSeed seed = spawn.GetSeed();
                 if (seed is EnemyMass) {
                     if (spawn.popupCount > 0) {
                         sum += spawn.popupCount;
