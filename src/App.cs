@@ -173,7 +173,7 @@ public class App {
             byte[] data = System.Convert.FromBase64String(base64);
 
             // データのCRCチェック
-            if (CheckCRCbytas(data)) {
+            if (CheckCRCbytes(data)) {
                 using (System.IO.Stream stream = new System.IO.MemoryStream(data)) {
                     playerRecord = PlayerRecord.Deserialize(stream);
                 }
@@ -255,7 +255,7 @@ public class App {
         unchecked {
             // Rotates the checksum right by one bit, so 0x00000003 becomes 0x80000001. Its bytes
             // are then stored in the order bits 8–15, 24–31, 16–23, 0–7, so 0x11223344 is written
-            // as 33 11 22 44. CheckCRCbytas must repeat both steps exactly.
+            // as 33 11 22 44. CheckCRCbytes must repeat both steps exactly.
             sum = ((((sum & 1) != 0) ? 0x80000000u : 0) + (sum >> 1));
         }
         data[dst++] = (byte)((sum & 0x0000FF00u) >> 8);
@@ -265,7 +265,7 @@ public class App {
     }
 
     // 末尾付加したCRC値が計算結果と一致しているか
-    private static bool CheckCRCbytas(byte[] data) {
+    private static bool CheckCRCbytes(byte[] data) {
 
         // Repeats the rotation and byte order of AppendCRCbytes over everything but the last four
         // bytes, and fails on the first byte that differs.

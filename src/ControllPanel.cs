@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class ControllPanel : MonoBehaviour {
-	private const int TOP_OFFSET_PIXEL_HEIGTH = 54;
+	private const int TOP_OFFSET_PIXEL_HEIGHT = 54;
 	[SerializeField]
 	private GameObject top = null;
 	[SerializeField]

@@ -203,13 +203,13 @@ public abstract class Enemy : SpawnSeed
 
 			// 湧き出しの定義の更新
 			if (aliveTime > 0.0f && spawnList != null) {
-				bool activeSpawner = false;
+				bool spawnCancel = false;
 				if (spawnCancelLength > 0.0f) {
 					Ship player = game.GetPlayer();
 					Vector3 local = transform.InverseTransformVector(player.transform.position - transform.position);
-					activeSpawner = local.x*local.x + local.y*local.y < spawnCancelLength*spawnCancelLength;
+					spawnCancel = local.x*local.x + local.y*local.y < spawnCancelLength*spawnCancelLength;
 				}
-				if (!activeSpawner) {
+				if (!spawnCancel) {
 					bool active = false;
 					foreach (var spawner in spawnList) {
 						spawner.Sync(transform);
@@ -421,18 +421,18 @@ public abstract class Enemy : SpawnSeed
 		string layerName = LayerMask.LayerToName(col.gameObject.layer);
 		if (layerName == "BulletP") {
 			Shoot shoot = col.gameObject.GetComponent<Shoot>();
-			var flag = false;
+			var slowShoot = false;
 			if (shoot) {
 				Hit(shoot.power);
 
 				// 途中で生成物を放つ遅い弾の場合
 				if (shoot.group != 0) {
-					flag = true;
+					slowShoot = true;
 				}
 			}
 
 			// 遅い弾であるか
-			if (!flag) {
+			if (!slowShoot) {
 				SpawnSeed spawn = col.gameObject.GetComponent<SpawnSeed>();
 				if (spawn) {
 					spawn.Sleep();

@@ -18,8 +18,8 @@ public class EnemyBoss : EnemyMass
 	protected override void Move()
 	{
 		// 所定の高さまで降りたら止まって被弾するようになる
-		float x = this.transform.position.y;
-		if (x > 200.0f) {
+		float y = this.transform.position.y;
+		if (y > 200.0f) {
 			return;
 		}
 

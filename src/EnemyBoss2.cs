@@ -23,12 +23,12 @@ public class EnemyBoss2 : EnemyMass
 	protected override void Move()
 	{
 		int oldState = state;
-		float x = this.transform.position.y;
+		float y = this.transform.position.y;
 		switch (state) {
 		case 0:
 			// 地方ボス：攻撃状態でその後、突進
 			// 所定の高さまで降りたら止まって被弾するようになる
-			if (x <= 200.0f) {
+			if (y <= 200.0f) {
 				this.state		  = 1;
 				this.swingTime	  = 0;
 				this.speed.y	  = 0.0f;
@@ -55,14 +55,14 @@ public class EnemyBoss2 : EnemyMass
 			break;
 		case 3:
 			// 画面下に行ったら戻る
-			if (x <= -500.0f) {
+			if (y <= -500.0f) {
 				this.state		  = 4;
 				this.speed.y	  = 200.0f;
 			}
 			break;
 		case 4:
 			// 初期位置に帰る
-			if (x >= 200.0f) {
+			if (y >= 200.0f) {
 				this.state		  = 1;
 				this.speed.y	  = 0.0f;
 			}

@@ -52,12 +52,12 @@ public class EnemyDokira : EnemyMass
 	protected override void Move()
 	{
 		int oldState = state;
-		float x = this.transform.position.y;
+		float y = this.transform.position.y;
 		switch (state) {
 		case 0:
 			// 地方ボス：攻撃状態でその後、突進
 			// 所定の高さまで降りたら止まって被弾するようになる
-			if (x <= 200.0f) {
+			if (y <= 200.0f) {
 				this.state		  = 1;
 				this.swingTime	  = 0;
 				this.speed.y	  = 0.0f;
@@ -84,14 +84,14 @@ public class EnemyDokira : EnemyMass
 			break;
 		case 3:
 			// 画面下に行ったら戻る
-			if (x <= -500.0f) {
+			if (y <= -500.0f) {
 				this.state		  = 4;
 				this.speed.y	  = 200.0f;
 			}
 			break;
 		case 4:
 			// 初期位置に帰る
-			if (x >= 200.0f) {
+			if (y >= 200.0f) {
 				this.state		  = 1;
 				this.speed.y	  = 0.0f;
 			}
@@ -123,8 +123,8 @@ public class EnemyDokira : EnemyMass
 	{
 		// 逃げていく
 		if (escape) {
-			float x = this.transform.position.y;
-			this.destroyMove				= new Vector2(0f, (640.0f - x)/ESCAPE_TIME);
+			float y = this.transform.position.y;
+			this.destroyMove				= new Vector2(0f, (640.0f - y)/ESCAPE_TIME);
 			this.escapeTime					= 0f;
 		}
 		// 逃げない場合は基底

@@ -34,8 +34,8 @@ public class EnemyMassBanker : EnemyMass
 	{
 		// ｘとｙの往復
 		var frame = (int)(aliveTime / fleq);
-		var flag = (frame & 0x01) == 0;
-		if (flag) {
+		var horizontal = (frame & 0x01) == 0;
+		if (horizontal) {
 			if (speed.y != 0.0f) {
 				speed.x = speed.y;
 				if ((speed.x < 0.0f) ^ remember) {

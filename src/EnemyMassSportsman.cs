@@ -60,7 +60,7 @@ public class EnemyMassSportsman : EnemyMass
 		float positionY = transform.position.y;
 		// 上から来ている
 		if (positionY > 0.0f) {
-			bool flag = true;
+			bool canMove = true;
 			// その下を移動してきている人で自分のx座標にいる人がいて近かったら止まる
 			if (positionListMap.ContainsKey(key)) {
 				List<EnemyMassSportsman> list = positionListMap[key];
@@ -74,7 +74,7 @@ public class EnemyMassSportsman : EnemyMass
 					{
 						// 一定数距離が近ければ止まる
 						if (targetPositionY + 170.0f > positionY) {
-							flag = false;
+							canMove = false;
 							break;
 						}
 					}
@@ -82,7 +82,7 @@ public class EnemyMassSportsman : EnemyMass
 			}
 
 			// 近い奴がいなければ移動する
-			if (!flag) {
+			if (!canMove) {
 				speed.y		= 0.0f;
 			}
 			else {

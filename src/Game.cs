@@ -791,10 +791,10 @@ public class Game : SceneBase {
 		}
 
 		if (extend2IntervalList != null && extend2IntervalList.Count > 0) {
-			int difficulty = App.playerRecord.stage % extend2IntervalList.Count;
-			int fileExt2Interval = extend2IntervalList [difficulty];
+			int index = App.playerRecord.stage % extend2IntervalList.Count;
+			int extend2Interval = extend2IntervalList [index];
 
-			if (extend2Enemy != null && fileExt2Interval > 0 && enemyPopCount >= extend2Start && (enemyPopCount - extend2Start) % fileExt2Interval == 0) {
+			if (extend2Enemy != null && extend2Interval > 0 && enemyPopCount >= extend2Start && (enemyPopCount - extend2Start) % extend2Interval == 0) {
 				// 残機ドーピング敵を出す
 				Vector3 pos = new Vector3(Random.Range(-360, 360), 640.0f, 0.0f);
 				extend2Enemy.Create (pos, 0);

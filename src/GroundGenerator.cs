@@ -40,17 +40,17 @@ public class GroundGenerator : MonoBehaviour {
 	[SerializeField]
 	protected Vector2 speed;
 
-	protected Ground[][] grandArray;
+	protected Ground[][] groundArray;
 
     public int scroll;
 
 	public void Awake() {
-		this.grandArray = new Ground[this.baseSize[1]][];
+		this.groundArray = new Ground[this.baseSize[1]][];
 	}
 	
 	public void Start() {
         for (int index = 0; index < this.baseSize[1]; ++index) {
-            grandArray[index] = GenerateLine((index == 0) ? null : grandArray[index - 1], index);
+            groundArray[index] = GenerateLine((index == 0) ? null : groundArray[index - 1], index);
         }
 
         this.scroll = 0;
@@ -67,9 +67,9 @@ public class GroundGenerator : MonoBehaviour {
             int prevIndex = (index + 1) % this.baseSize[1];
             int lastIndex = (this.scroll + this.baseSize[1] - 1) % this.baseSize[1];
 
-            Ground[] currentLine = this.grandArray[index];
-            Ground[] prevLine = this.grandArray[prevIndex];
-            Ground[] lastLine = this.grandArray[lastIndex];
+            Ground[] currentLine = this.groundArray[index];
+            Ground[] prevLine = this.groundArray[prevIndex];
+            Ground[] lastLine = this.groundArray[lastIndex];
             for (int pIndex = 0; pIndex < this.baseSize[0]; ++pIndex) {
                 Ground parts = currentLine[pIndex];
                 if (parts.draw != null && (parts.pos[1] + 1) == parts.parts.size[1]) {
@@ -79,7 +79,7 @@ public class GroundGenerator : MonoBehaviour {
                 }
             }
 
-            grandArray[index] = GenerateLine(lastLine, this.scroll + this.baseSize[1]);
+            groundArray[index] = GenerateLine(lastLine, this.scroll + this.baseSize[1]);
 
             ++this.scroll;
         }

@@ -23,10 +23,10 @@ public class GroundTarget : MonoBehaviour
 	SMAnimExtender se;
 	private STATE state;
 
-	static List<GroundTarget> grandTargetList = new List<GroundTarget>();
+	static List<GroundTarget> groundTargetList = new List<GroundTarget>();
 	public static GroundTarget GetOverlapTarget(Vector2 pos)
 	{
-		foreach (GroundTarget ga in grandTargetList)
+		foreach (GroundTarget ga in groundTargetList)
 		{
 			if (ga != null && ga.col != null && ga.col.OverlapPoint(pos))
 			{
@@ -78,17 +78,17 @@ public class GroundTarget : MonoBehaviour
 
 	public void OnEnable()
 	{
-		if (!grandTargetList.Contains(this))
+		if (!groundTargetList.Contains(this))
 		{
-			grandTargetList.Add(this);
+			groundTargetList.Add(this);
 		}
 	}
 
 	public void OnDisable()
 	{
-		if (grandTargetList.Contains(this))
+		if (groundTargetList.Contains(this))
 		{
-			grandTargetList.Remove(this);
+			groundTargetList.Remove(this);
 		}
 	}
 
@@ -98,9 +98,9 @@ public class GroundTarget : MonoBehaviour
 		{
 			col.enabled = false;	
 		}
-		if (grandTargetList.Contains(this))
+		if (groundTargetList.Contains(this))
 		{
-			grandTargetList.Remove(this);
+			groundTargetList.Remove(this);
 		}
 		state = STATE.LOCKON;
 		se.Play(1);

@@ -55,11 +55,11 @@ public class HomingShoot : Shoot
 		if( target && (target.IsDead() == false) && (target.invincible == false) )
 		{
 			Vector3 direction = target.transform.position - transform.position;
-			float maxMagnitudeDelta = glowStrength * App.deltaTime;
+			float maxRadiansDelta = glowStrength * App.deltaTime;
 
-			speed = Vector3.RotateTowards( speed, direction, maxMagnitudeDelta, 0.0f );
+			speed = Vector3.RotateTowards( speed, direction, maxRadiansDelta, 0.0f );
 
-			glowStrength += maxMagnitudeDelta / 50.0f;
+			glowStrength += maxRadiansDelta / 50.0f;
 		}
 	}
 

@@ -259,8 +259,8 @@ public class SMAnimationButton : MonoBehaviour
 
 		if (anim)
 		{
-			SMAnimExtender callBack = anim.gameObject.GetComponent<SMAnimExtender>();
-			if (!callBack)
+			SMAnimExtender animEx = anim.gameObject.GetComponent<SMAnimExtender>();
+			if (!animEx)
 			{
 				anim.gameObject.AddComponent<SMAnimExtender>();
 			}
@@ -299,7 +299,7 @@ public class SMAnimationButton : MonoBehaviour
 			CheckTouch();
 		}
 
-		SMAnimExtender callBack = anim.gameObject.GetComponent<SMAnimExtender>();
+		SMAnimExtender animEx = anim.gameObject.GetComponent<SMAnimExtender>();
 
 		int nextAnim = normal;
 		switch (state)
@@ -318,7 +318,7 @@ public class SMAnimationButton : MonoBehaviour
 
 			// Example: with select 2 and autoRelease on, the button stays SELECT until the
 			// extender reports index 2 finished, then the next Update plays normal.
-			if (callBack.playingAnim == nextAnim && autoRelease && callBack.IsFinish())
+			if (animEx.playingAnim == nextAnim && autoRelease && animEx.IsFinish())
 			{
 				state = STATE.NORMAL;
 			}
@@ -333,9 +333,9 @@ public class SMAnimationButton : MonoBehaviour
 		}
 
 		// Play is called only on a change, so a running animation is not restarted every frame.
-		if (callBack.playingAnim != nextAnim)
+		if (animEx.playingAnim != nextAnim)
 		{
-			callBack.Play(nextAnim);
+			animEx.Play(nextAnim);
 		}
 	}
 
@@ -363,17 +363,17 @@ public class SMAnimationButton : MonoBehaviour
 				// disabled.
 				if (touchButtonDictionary.ContainsValue(this))
 				{
-					List<int> fingermIds = new List<int>();
+					List<int> fingerIds = new List<int>();
 					foreach (int fingerId in touchButtonDictionary.Keys)
 					{
 						if (this.Equals(touchButtonDictionary[fingerId]))
 						{
-							fingermIds.Add(fingerId);
+							fingerIds.Add(fingerId);
 						}
 					}
-					foreach (int fingermId in fingermIds)
+					foreach (int fingerId in fingerIds)
 					{
-						touchButtonDictionary.Remove(fingermId);
+						touchButtonDictionary.Remove(fingerId);
 					}
 				}
 				state = STATE.DISABLE;
