@@ -1,6 +1,5 @@
 /*
- * The listener, pool and sound-player interfaces that SMAnimExtender calls; each holds only the
- * members its call sites use.
+ * The listener, pool and sound-player interfaces that SMAnimExtender calls.
  */
 using UnityEngine;
 
