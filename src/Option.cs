@@ -71,7 +71,7 @@ public class Option : MonoBehaviour
 
 	public virtual void Init()
 	{
-		state = 0;
+		state = STATE_NORMAL;
 		lastPosition = transform.position;
 
 		if (anim.GetComponent<SMAnimExtender>() == null)

@@ -18,8 +18,8 @@ public class PlayerRecord
 	public int		totalPlayCount;	// プレイ回数
 	public int		stage;			// 現在プレイ中のステージ
 	public long		totalScore;		// ポイント
-	public bool[]	cityCard = new bool[32];		// 都市カードを取得しているか
-	public bool[]	tutorial = new bool[22];		// チュートリアル実行済みフラグ
+	public bool[]	cityCard = new bool[Constants.CITYCARD_NUM];		// 都市カードを取得しているか
+	public bool[]	tutorial = new bool[Constants.TUTORIAL_NUM];		// チュートリアル実行済みフラグ
 	public long		lastBonusDate;	// 最終ログインボーナス日時
 	public long		lastPlayDate;	// 最終プレイ日時
 	public int		bonusDailyCount;	// 連続日数
@@ -220,7 +220,7 @@ public class PlayerRecord
 	// 都市カードを取得
 	public void CardGet( int no )
 	{
-		if( (no >= 0) && (no < 32) )
+		if( (no >= 0) && (no < Constants.CITYCARD_NUM) )
 			cityCard[no] = true;
 	}
 
@@ -279,25 +279,25 @@ public class PlayerRecord
 	{
 		// 都市カード
 		if( cityCard == null )
-			cityCard = new bool[32];
+			cityCard = new bool[Constants.CITYCARD_NUM];
 
 		// チュートリアル
 		if( tutorial == null )
-			tutorial = new bool[22];
+			tutorial = new bool[Constants.TUTORIAL_NUM];
 		
 		// 都市カード
-		if( cityCard.Length < 32 )
+		if( cityCard.Length < Constants.CITYCARD_NUM )
 		{
-			bool[] card = new bool[32];
+			bool[] card = new bool[Constants.CITYCARD_NUM];
 			for( int i=0 ; i<cityCard.Length ; i++ )
 				card[i] = cityCard[i];
 			cityCard = card;
 		}
 
 		// チュートリアル
-		if( tutorial.Length < 22 )
+		if( tutorial.Length < Constants.TUTORIAL_NUM )
 		{
-			bool[] tutor = new bool[22];
+			bool[] tutor = new bool[Constants.TUTORIAL_NUM];
 			for( int i=0 ; i<tutorial.Length ; i++ )
 				tutor[i] = tutorial[i];
 			tutorial = tutor;

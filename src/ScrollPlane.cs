@@ -14,7 +14,7 @@ public class ScrollPlane : MonoBehaviour
 	/// Pixels of finger travel an axis needs before it scrolls, so taps on buttons inside the panel
 	/// do not move it.
 	/// </summary>
-	const float MOVE_THRESHOULD = 8f;
+	const float MOVE_THRESHOLD = 8f;
 	/// <summary>
 	/// Speed taken off per frame by Break.
 	/// </summary>
@@ -128,7 +128,7 @@ public class ScrollPlane : MonoBehaviour
 				}
 				
 				// 移動量を超えた場合は移動許可状態にする
-				if ((moveMass[i] * moveMass[i]) > MOVE_THRESHOULD*MOVE_THRESHOULD)
+				if ((moveMass[i] * moveMass[i]) > MOVE_THRESHOLD*MOVE_THRESHOLD)
 				{
 					move[i] = true;
 				}

@@ -116,9 +116,9 @@ public class SpawnManager {
     	        if (this.spawnInterval == 0) {
     	            popFlag = true;
     	        } else if (this.spawnInterval > 0) {
-    	            int aloneCount = (int)((this.aliveTime - this.delayTime) / this.spawnInterval);
-    	            int aloneCountNext = (int)((this.aliveTime - this.delayTime + deltaTime) / this.spawnInterval);
-    	            if (aloneCount != aloneCountNext) {
+    	            int intervalCount = (int)((this.aliveTime - this.delayTime) / this.spawnInterval);
+    	            int intervalCountNext = (int)((this.aliveTime - this.delayTime + deltaTime) / this.spawnInterval);
+    	            if (intervalCount != intervalCountNext) {
     	                popFlag = true;
     	            }
     	        }
