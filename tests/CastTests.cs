@@ -1,4 +1,4 @@
-// Issue 6: the full cast played through the program: every stage's enemies, the bosses, the ground, the extend enemies, the ending.
+// The full cast played through the program: every stage's enemies, the bosses, the ground, the extend enemies, the ending.
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;

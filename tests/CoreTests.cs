@@ -1,4 +1,4 @@
-// Issue 2: save and load, the fader and the sound manager, through the scripts on the stand-in.
+// Save and load, the fader and the sound manager, through the scripts on the stand-in.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -114,7 +114,7 @@ public class CoreTests : TestBase {
 		Assert.True(bgm.volume < 0.01f);
 	}
 
-	// Issue 9: a window of 20 px top and 10 px bottom borders on a 100 px texture: rows 0-1 take the top rows (v 1 to 0.8), rows 2-3 the bottom ones (v 0.1 to 0).
+	// A window of 20 px top and 10 px bottom borders on a 100 px texture: rows 0-1 take the top rows (v 1 to 0.8), rows 2-3 the bottom ones (v 0.1 to 0).
 	[Fact]
 	public void WindowMapsEachBorderToItsOwnRowsOfTheTexture() {
 		VariableWindow window = new GameObject("window").AddComponent<VariableWindow>();

@@ -1,4 +1,4 @@
-// Issue 5: the game scene played through the program: start, flying, hits, items, bomb, shop, miss and result, stage clear.
+// The game scene played through the program: start, flying, hits, items, bomb, shop, miss and result, stage clear.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;

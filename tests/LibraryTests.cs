@@ -1,4 +1,4 @@
-// Issue 10: library components no other test reaches, each through its public calls.
+// Library components, each through its public calls.
 using System;
 using System.Globalization;
 using System.Linq;

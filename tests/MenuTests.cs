@@ -1,4 +1,4 @@
-// Issue 4: the menu-side jobs (DESIGN.md section 5, jobs 1 and 3 to 8), each played through the host as a user's input.
+// The menu-side jobs, each played through the host as a user's input.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 3: the SmoothMoves, ad and Android stand-ins, driven through the scripts that sit on them.
+// The SmoothMoves, ad and Android stand-ins, driven through the scripts that sit on them.
 using System.Collections.Generic;
 using System.Linq;
 using SmoothMoves;
