@@ -20,7 +20,7 @@ public class GroundTarget : MonoBehaviour
 	protected float popupRate;
 
 	protected Collider2D col;
-	SMAnimExtender se;
+	SMAnimExtender animEx;
 	private STATE state;
 
 	static List<GroundTarget> groundTargetList = new List<GroundTarget>();
@@ -45,10 +45,10 @@ public class GroundTarget : MonoBehaviour
 			anim.name = obj.name;
 			anim.transform.SetParent(transform, false);
 		}
-		se = anim.gameObject.GetComponent<SMAnimExtender>();
-		if (se == null)
+		animEx = anim.gameObject.GetComponent<SMAnimExtender>();
+		if (animEx == null)
 		{
-			se = anim.gameObject.AddComponent<SMAnimExtender>();
+			animEx = anim.gameObject.AddComponent<SMAnimExtender>();
 		}
 	}
 
@@ -67,10 +67,10 @@ public class GroundTarget : MonoBehaviour
 		switch (state)
 		{
 			case STATE.HIT:
-				if (se.IsDoneOnce())
+				if (animEx.IsDoneOnce())
 				{
 					state = STATE.REBORN;
-					se.Play(3);					
+					animEx.Play(3);					
 				}
 				break;
 		}
@@ -103,13 +103,13 @@ public class GroundTarget : MonoBehaviour
 			groundTargetList.Remove(this);
 		}
 		state = STATE.LOCKON;
-		se.Play(1);
+		animEx.Play(1);
 	}
 
 	public void Hit()
 	{
 		state = STATE.HIT;
-		se.Play(2);
+		animEx.Play(2);
 		if (popupItem != null && Random.Range(0, 100) < popupRate)
 		{
 			popupItem.Popup(Game.Instance.transform, transform.position);

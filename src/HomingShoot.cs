@@ -8,7 +8,7 @@ public class HomingShoot : Shoot
 	float			velocity;
 	[SerializeField]
 	float			strength;
-	float			glowStrength;
+	float			growStrength;
 	Enemy			target;
 
 	[SerializeField]
@@ -32,7 +32,7 @@ public class HomingShoot : Shoot
 	protected override void Init()
 	{
 		power = PlayerRecord.GetRapidFireLevel( Game.Instance.gameScore.rapidFire );
-		glowStrength = strength;
+		growStrength = strength;
 
 		Enemy target = Enemy.GetEnemyTarget();
 		if( target )
@@ -55,11 +55,11 @@ public class HomingShoot : Shoot
 		if( target && (target.IsDead() == false) && (target.invincible == false) )
 		{
 			Vector3 direction = target.transform.position - transform.position;
-			float maxRadiansDelta = glowStrength * App.deltaTime;
+			float maxRadiansDelta = growStrength * App.deltaTime;
 
 			speed = Vector3.RotateTowards( speed, direction, maxRadiansDelta, 0.0f );
 
-			glowStrength += maxRadiansDelta / 50.0f;
+			growStrength += maxRadiansDelta / 50.0f;
 		}
 	}
 

@@ -23,7 +23,7 @@ public abstract class SceneBase : MonoBehaviour {
 	}
 
 
-	#region Feilds
+	#region Fields
 
 	protected GameObject bg;
 
